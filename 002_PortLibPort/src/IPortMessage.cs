@@ -1,0 +1,10 @@
+namespace PortLib.Port
+{
+    public interface IPortMessage
+    {
+        /// <summary>
+        /// Message codes are plain ints, such as the MSG_BLE_ constants on the BLE manager.
+        /// </summary>
+        void OnPortMessage(int msg, object param);
+    }
+}

@@ -1,0 +1,16 @@
+using CommLib;
+using System.Windows;
+
+namespace WpfDspMan.Dialogs
+{
+    public partial class DlgPortDebug : Window
+    {
+        /// <summary>
+        /// Starts with an empty list; nothing here fills it.
+        /// </summary>
+        public DlgPortDebug()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace WpfDspMan.Views
+{
+    /// <summary>
+    /// Implicit values from 0; inserting a member shifts the ones after it.
+    /// </summary>
+    public enum EImageDir
+    {
+        UP,
+        DOWN,
+        LEFT,
+        RIGHT,
+    }
+}
