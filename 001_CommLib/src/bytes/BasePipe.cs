@@ -9,7 +9,7 @@ namespace CommLib.bytes
     {
         private readonly List<T> _list = new List<T>();
 
-        public void In(T n)
+        public void PipeIn(T n)
         {
             _list.Add(n);
         }
@@ -18,7 +18,7 @@ namespace CommLib.bytes
         /// Throws ArgumentOutOfRangeException when empty; Remove deletes the first equal element,
         /// which is index 0 here.
         /// </summary>
-        public T Out()
+        public T PipeOut()
         {
             T n = _list[0];
             _list.Remove(n);
@@ -31,5 +31,17 @@ namespace CommLib.bytes
         }
 
         public int Count => _list.Count;
+
+        public bool IsEmpty()
+        {
+            return _list.Count == 0;
+        }
+    }
+
+    /// <summary>
+    /// The queue of whole commands waiting to be sent.
+    /// </summary>
+    public class CmdPipe : BasePipe<byte[]>
+    {
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using CommLib.bytes;
+using Newtonsoft.Json.Linq;
 
 namespace CommLib.json
 {

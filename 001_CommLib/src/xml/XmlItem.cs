@@ -350,6 +350,23 @@ namespace CommLib.xml
             }
         }
 
+        /// <summary>
+        /// With write the value is stored under the key and returned; otherwise the stored value
+        /// is read as GetSet(key, n) reads it, or n when the key is absent.
+        /// </summary>
+        public T GetSet<T>(string key, T n, bool write)
+        {
+            if (!write)
+                return (T)GetSet(key, n);
+            var v = n is bool[] a ? string.Join(",", a) : n + "";
+            var p = FindParam(key);
+            if (p == null)
+                AddParam(key, v);
+            else
+                p.Value = v;
+            return n;
+        }
+
         public void AddChild(XmlItem item)
         {
             _items.Add(item);

@@ -2,7 +2,6 @@ using System.Windows;
 
 using CommLib.bytes;
 using CommLib.comm;
-using CommLib.file;
 
 using PortLib;
 

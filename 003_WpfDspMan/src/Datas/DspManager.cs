@@ -147,7 +147,7 @@ namespace WpfDspMan.Datas
             _ack.OnAckProgress += DataIn_OnAckProgress;
             _ack.OnAckRequestPack += DataIn_OnAckRequestPack;
 
-            _portMan = new PortManager(null, EPortType.Usb);
+            _portMan = new PortManager(null, EPortType.PORT_TYPE_USB);
             _portMan.SetPortStream(this);
             _portMan.Scan(true);
             SetPort(_portMan.GetPort());
@@ -980,6 +980,7 @@ namespace WpfDspMan.Datas
                     _mskChannel[i] = -1;
             }
             Tab.OnReadWrite(bf);
+            bf.Close();
             if (!write)
             {
                 // 加载

@@ -1,6 +1,5 @@
 using CommLib.bytes;
 using CommLib.comm;
-using CommLib.log;
 using CommLib.xml;
 using System;
 using WpfDspMan.Types;
