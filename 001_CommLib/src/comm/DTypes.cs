@@ -12,7 +12,7 @@ namespace CommLib.comm
 
         public static bool Byte2Bool(byte b)
         {
-            return b == 1;
+            return b != 0;
         }
 
         public static bool[] Ushort2Bools(ushort bits, int count)
