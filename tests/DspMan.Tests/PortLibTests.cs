@@ -15,12 +15,12 @@ namespace DspMan.Tests
     {
         private readonly List<byte> _received = new List<byte>();
 
-        public void OnReceive(byte[] data)
+        void IPortStream.OnReceive(byte[] data)
         {
             lock (_received) _received.AddRange(data);
         }
 
-        public void OnSended(byte[] data)
+        void IPortStream.OnSended(byte[] data)
         {
         }
 

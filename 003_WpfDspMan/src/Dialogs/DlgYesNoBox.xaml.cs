@@ -53,7 +53,7 @@ namespace WpfDspMan.Dialogs
 
             // Both OK/Cancel modes show both buttons; every other mode, including unknown ones,
             // shows only OK.
-            if (m == EDlgMode.MODE_OK_OR_CANCEL)
+            if (m == EDlgMode.MODE_YES_NO)
             {
                 ButtonOk.Visibility = Visibility.Visible;
                 ButtonCancel.Visibility = Visibility.Visible;

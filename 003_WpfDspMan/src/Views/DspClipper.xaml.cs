@@ -15,11 +15,11 @@ namespace WpfDspMan.Views
 		/// Property changes only store values. Listeners are notified through OnClipperChange from
 		/// the editor and slider handlers.
 		/// </summary>
-		public static readonly DependencyProperty IndexProperty = DependencyProperty.Register("Index", typeof(int), typeof(DspLimitor), new PropertyMetadata(0, new PropertyChangedCallback(OnValuesChanged)));
-		public static readonly DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(string), typeof(DspLimitor), new PropertyMetadata("", new PropertyChangedCallback(OnValuesChanged)));
-		public static readonly DependencyProperty ClipThresholdProperty = DependencyProperty.Register("ClipThreshold", typeof(float), typeof(DspLimitor), new PropertyMetadata(-45f, new PropertyChangedCallback(OnValuesChanged)));
-		public static readonly DependencyProperty ClipReleaseProperty = DependencyProperty.Register("ClipRelease", typeof(int), typeof(DspLimitor), new PropertyMetadata(100, new PropertyChangedCallback(OnValuesChanged)));
-		public static readonly DependencyProperty ClipBypassProperty = DependencyProperty.Register("ClipBypass", typeof(bool), typeof(DspLimitor), new PropertyMetadata(false, new PropertyChangedCallback(OnValuesChanged)));
+		public static readonly DependencyProperty IndexProperty = DependencyProperty.Register("Index", typeof(int), typeof(DspClipper), new PropertyMetadata(0, new PropertyChangedCallback(OnValuesChanged)));
+		public static readonly DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(string), typeof(DspClipper), new PropertyMetadata("", new PropertyChangedCallback(OnValuesChanged)));
+		public static readonly DependencyProperty ClipThresholdProperty = DependencyProperty.Register("ClipThreshold", typeof(float), typeof(DspClipper), new PropertyMetadata(-45f, new PropertyChangedCallback(OnValuesChanged)));
+		public static readonly DependencyProperty ClipReleaseProperty = DependencyProperty.Register("ClipRelease", typeof(int), typeof(DspClipper), new PropertyMetadata(100, new PropertyChangedCallback(OnValuesChanged)));
+		public static readonly DependencyProperty ClipBypassProperty = DependencyProperty.Register("ClipBypass", typeof(bool), typeof(DspClipper), new PropertyMetadata(false, new PropertyChangedCallback(OnValuesChanged)));
 
 		private static void OnValuesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{

@@ -5,7 +5,6 @@ using WpfDspMan.Comm;
 using WpfDspMan.Datas;
 using CommLib.comm;
 using WpfDspMan.Types;
-using PortLib.typec;
 
 namespace WpfDspMan.Views
 {

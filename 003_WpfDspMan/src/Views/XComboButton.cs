@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using WpfDspLib.Controls;
-using DspCmds;
 using System.Windows.Input;
 using CommLib;
 

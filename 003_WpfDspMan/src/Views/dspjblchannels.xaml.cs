@@ -137,10 +137,10 @@ namespace WpfDspMan.Views
             var mgr = App.GetManager();
             // The range 0–15 matches the 16 items. Other values change nothing.
             if (ch < 0 || ch >= 16) return;
-            // Each speaker type sets an HPF/LPF band in Hz. NONE and SPEAKER_ML share 20–1000;
+            // Each speaker type sets an HPF/LPF band in Hz. SPEAKER_L and SPEAKER_ML share 20–1000;
             // SPEAKER_M is 250–5000; SPEAKER_SW is 20–250. Any other type leaves the filters
             // unchanged, but SetOutMode still runs.
-            if (spk == ESpeaker.NONE || spk == ESpeaker.SPEAKER_ML) {
+            if (spk == ESpeaker.SPEAKER_L || spk == ESpeaker.SPEAKER_ML) {
                 mgr.SetHpf(ch, 20, 0, false);
                 mgr.SetLpf(ch, 1000, 0, false);
             } else if (spk == ESpeaker.SPEAKER_H || spk == ESpeaker.SPEAKER_MH) {
