@@ -11,7 +11,6 @@ using PortLib.Port;
 using Microsoft.Win32;
 
 using WpfDspMan.Datas;
-using WpfDspMan.Datas.Dsp;
 using WpfDspMan.Types;
 using WpfDspMan.Views;
 using WpfDspMan.Dialogs;
@@ -126,7 +125,7 @@ namespace WpfDspMan
         /// 登录处理
         /// </summary>
         /// <param name="thiz"></param>
-        private void Main_LoginHandle(PageConnect thiz)
+        private void Main_LoginHandle(DspPageConnect thiz)
         {
             App.GetManager().IsLoaded = true;
 
@@ -1192,30 +1191,30 @@ namespace WpfDspMan
                 // connect has an effect: it reports 10 percent and requests device info.
                 switch (type)
                 {
-                    case EPortType.TYPE_UART: strPortType = "串口"; break;
-                    case EPortType.TYPE_BLE: strPortType = "蓝牙"; break;
-                    case EPortType.TYPE_USB: strPortType = "USB"; break;
-                    case EPortType.TYPE_WFD: strPortType = "网络"; break;
-                    case EPortType.TYPE_WFS: strPortType = "网络"; break;
+                    case EPortType.PORT_TYPE_UART: strPortType = "串口"; break;
+                    case EPortType.PORT_TYPE_BLE: strPortType = "蓝牙"; break;
+                    case EPortType.PORT_TYPE_USB: strPortType = "USB"; break;
+                    case EPortType.PORT_TYPE_UDP: strPortType = "网络"; break;
+                    case EPortType.PORT_TYPE_TCP: strPortType = "网络"; break;
                 }
 
                 switch (param)
                 {
-                    case PortEvenType.EVENT_SACNING: strPortType += "扫描中..."; break;
-                    case PortEvenType.EVENT_SCAN_DONE: strPortType += "扫描完成"; break;
-                    case PortEvenType.EVENT_SCAN_FAILED: strPortType += "扫描失败"; break;
+                    case PortEvenType.PORT_EVENT_SCANNING: strPortType += "扫描中..."; break;
+                    case PortEvenType.PORT_EVENT_SCAN_DONE: strPortType += "扫描完成"; break;
+                    case PortEvenType.PORT_EVENT_SCAN_FAILED: strPortType += "扫描失败"; break;
 
-                    case PortEvenType.EVENT_CONNECTING: strPortType += "连接中..."; break;
-                    case PortEvenType.EVENT_CONNECT_DONE:
+                    case PortEvenType.PORT_EVENT_CONNECTING: strPortType += "连接中..."; break;
+                    case PortEvenType.PORT_EVENT_CONNECTED:
                         strPortType += "已连接";
                         Main_OnProgress(10,strConnecting, strInitDone);
                         mgn.DoGetInfo();
                         break;
-                    case PortEvenType.EVENT_CONNECT_FAILED: strPortType += "连接失败"; break;
+                    case PortEvenType.PORT_EVENT_CONNECT_FAILED: strPortType += "连接失败"; break;
 
-                    case PortEvenType.EVENT_DISCONNECTING: strPortType += "断开中..."; break;
-                    case PortEvenType.EVENT_DISCONNECT_DONE: strPortType += "已断开"; break;
-                    case PortEvenType.EVENT_DISCONNECT_FAILED: strPortType += "断开失败"; break;
+                    case PortEvenType.PORT_EVENT_DISCONNECTING: strPortType += "断开中..."; break;
+                    case PortEvenType.PORT_EVENT_DISCONNECTED: strPortType += "已断开"; break;
+                    case PortEvenType.PORT_EVENT_DISCONNECT_FAILED: strPortType += "断开失败"; break;
 
                     default: strPortType += param.ToString(); break;
                 }
@@ -1644,6 +1643,7 @@ namespace WpfDspMan
         private void CommandBinding_SetConnect(object sender, ExecutedRoutedEventArgs e)
         {
             DlgConnect dlg = new DlgConnect();
+            dlg.Closed += Main_OnConnectClose;
 
             // show dialog
             dlg.ShowDialog();

@@ -1,0 +1,45 @@
+using System.Windows;
+
+namespace WpfDspMan.Dialogs
+{
+    /// <summary>
+    /// Lists the devices of the port manager's current port and connects the one chosen.
+    /// </summary>
+    public partial class DlgConnect : Window
+    {
+        /// <summary>
+        /// True once the user pressed connect in the last dialog shown.
+        /// </summary>
+        public static bool IsConnectPressed { get; private set; }
+
+        public DlgConnect()
+        {
+            InitializeComponent();
+            IsConnectPressed = false;
+
+            var devices = App.GetPortManager().GetDevices();
+            if (devices != null)
+            {
+                foreach (var device in devices)
+                    ListDevices.Items.Add(device);
+            }
+            ListDevices.SelectedIndex = App.GetPortManager().GetPort().GetManager().GetSelect();
+        }
+
+        private void ButtonConnect_Click(object sender, RoutedEventArgs e)
+        {
+            if (ListDevices.SelectedIndex < 0)
+                return;
+            var pm = App.GetPortManager();
+            pm.GetPort().GetManager().SetSelect(ListDevices.SelectedIndex);
+            pm.Connect();
+            IsConnectPressed = true;
+            Close();
+        }
+
+        private void ButtonClose_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+    }
+}
