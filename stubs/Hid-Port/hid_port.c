@@ -46,7 +46,7 @@ static proc_on_update on_update;
 static uint8_t rx[RX_SIZE];
 static int rx_len;
 static uint8_t image[IMAGE_SIZE];
-static uint8_t slots[PRESETS][IMAGE_SIZE];
+static uint8_t slots[PRESETS + 1][IMAGE_SIZE];   /* 0 keeps the starting image, 1..8 the presets */
 static char names[PRESETS][NAME_SIZE];
 static uint8_t current_preset;
 static int names_ready;
@@ -135,7 +135,7 @@ static void handle(uint16_t fid, uint16_t tot, uint16_t cur, const uint8_t *p, i
         break;
     }
     case 8: { /* preset info */
-        uint8_t info[8] = {PRESETS, 0, current_preset, 0};
+        uint8_t info[8] = {PRESETS, 1, current_preset, 0};
         put32(info + 4, (1u << PRESETS) - 1);
         reply(8, 0, 0, info, sizeof info);
         break;
@@ -173,15 +173,17 @@ static void handle(uint16_t fid, uint16_t tot, uint16_t cur, const uint8_t *p, i
             audio_set(p + 4, len - 4);
         reply_code(0);
         break;
-    case 9: /* store the image in a preset slot */
-        if (len >= 4) {
-            current_preset = (uint8_t)(get32(p) % PRESETS);
+    case 9: /* store the image in preset 1..8: code 8 saved, 9 failed */
+        if (len >= 4 && get32(p) >= 1 && get32(p) <= PRESETS) {
+            current_preset = (uint8_t)get32(p);
             memcpy(slots[current_preset], image, IMAGE_SIZE);
+            reply_code(8);
+        } else {
+            reply_code(9);
         }
-        reply_code(8);
         break;
-    case 10: /* load a preset slot into the image */
-        if (len >= 4 && get32(p) < PRESETS) {
+    case 10: /* load preset 1..8, or 0 for the starting image */
+        if (len >= 4 && get32(p) <= PRESETS) {
             current_preset = (uint8_t)get32(p);
             memcpy(image, slots[current_preset], IMAGE_SIZE);
         }

@@ -6,6 +6,7 @@ using CommLib.bytes;
 using CommLib.comm;
 using PortLib.Port.Usb;
 using WpfDspMan.Datas;
+using WpfDspMan.Types;
 using Xunit;
 
 namespace DspMan.Tests
@@ -102,6 +103,32 @@ namespace DspMan.Tests
             Assert.Equal(1, tab.l1_gain[0, 3].Mute);
             Assert.Equal(_mgn.Tab.l6_delay[2].Time, tab.l6_delay[2].Time);
             Assert.NotEqual(0, tab.l6_delay[2].Time);
+        }
+
+        [Fact]
+        public void TopBarAndSetupDialogSettingsReachTheDevice()
+        {
+            _mgn.Tab.Io = 0;
+            _mgn.SetSource(2, -6f);
+            _mgn.SetMixer(3u, -3f);
+            _mgn.SetMainOutGain(-10f, true, false);
+            _mgn.SetNoiseGate(-80f);
+            _mgn.SetHighEnhance(9000, 2f);
+            _mgn.SetHpf(1, 120, 5, false);
+            _mgn.SetPeak(2, -20f, 10f, 50, 200, 3, false);
+            _mgn.SetOutMode(3, 0, (byte)ESite.SITE_R, (byte)ESide.SIDE_L, (byte)ESpeaker.SPEAKER_H);
+            _mgn.SetKaraokeMode(1);
+
+            var tab = ReadAll();
+            Assert.Equal((2u, -6f), (tab.lx1_inp_src.Mode, tab.lx1_inp_src.Gain));
+            Assert.Equal((3u, -3f), (tab.lx2_inp_mix.Mode, tab.lx2_inp_mix.Gain));
+            Assert.Equal((-10f, (byte)1), (tab.lx5_main_out_gain.Gain, tab.lx5_main_out_gain.Mute));
+            Assert.Equal(-80f, tab.lx6_noise_gate.NoiseGate);
+            Assert.Equal((9000, 2f), (tab.lx7_high_enhance.Fc, tab.lx7_high_enhance.Gain));
+            Assert.Equal((120u, (byte)5), (tab.l3_hpf[0, 1].Fc, tab.l3_hpf[0, 1].Type));
+            Assert.Equal((-20f, 200u), (tab.lx10_peak[2].Thrd, tab.lx10_peak[2].Release));
+            Assert.Equal(((uint)ESite.SITE_R, (uint)ESpeaker.SPEAKER_H), (tab.lx3_out_mode[3].Site, tab.lx3_out_mode[3].Speaker));
+            Assert.Equal(1, tab.lk2_mode.Mode);
         }
 
         [Fact]
