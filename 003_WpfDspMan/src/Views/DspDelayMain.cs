@@ -51,8 +51,6 @@ namespace WpfDspMan.Views
 
         public void Clear()
         {
-            foreach (var item in _items)
-                item.OnDelayItemHandle -= Item_OnDelayItemHandle;
             _items.Clear();
             Children.Clear();
         }

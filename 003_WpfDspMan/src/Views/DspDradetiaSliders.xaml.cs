@@ -11,7 +11,7 @@ namespace WpfDspMan.Views
     {
         public event DspVSlider.EqChangeEvent OnSlidersEvent;
 
-        private bool _notChange = true;
+        private bool _notChange;
         private readonly DspVSlider[] _arrVSliders = new DspVSlider[InfoTab.MAX_EQ_FREQ];
 
         public DspDradetiaSliders()
@@ -20,14 +20,11 @@ namespace WpfDspMan.Views
 
             for (var i = 0; i < _arrVSliders.Length; ++i)
             {
-                var vsl = new DspVSlider { NotChange = true, Index = i };
+                var vsl = new DspVSlider { Index = i };
                 vsl.OnEqChange += Thiz_OnEqChange;
-                vsl.NotChange = false;
                 _arrVSliders[i] = vsl;
                 PanelSliders.Children.Add(vsl);
             }
-
-            _notChange = false;
         }
 
         private void Thiz_OnEqChange(DspVSlider thiz, int ch, int eq, int fc, float gain, float q, byte type, bool bypass)
