@@ -1848,8 +1848,8 @@ namespace WpfDspMan
         /// <param name="e"></param>
         private void LabelTitle_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            // DragMove requires the left button to be pressed.
-            DragMove();
+            if (e.ChangedButton == MouseButton.Left)
+                DragMove();
         }
 
         /// <summary>
@@ -1892,14 +1892,20 @@ namespace WpfDspMan
 
         private void MenuItemGroupOutput_OnClick(object sender, RoutedEventArgs e)
         {
+            // ButtonInOut_Click toggles Tab.Io, so it runs only while the inputs (1) are shown.
+            if (App.GetManager().Tab.Io != 0) ButtonInOut_Click(sender, e);
             GuiShowAll(true);
             MenuItemGroupKaraoke.IsChecked = false;
+            MenuItemGroupInput.IsChecked = false;
             MenuItemGroupOutput.IsChecked = true;
         }
 
         private void MenuItemGroupInput_OnClick(object sender, RoutedEventArgs e)
         {
-
+            if (App.GetManager().Tab.Io == 0) ButtonInOut_Click(sender, e);
+            MenuItemGroupKaraoke.IsChecked = false;
+            MenuItemGroupOutput.IsChecked = false;
+            MenuItemGroupInput.IsChecked = true;
         }
 
         private void MenuItemGroupKaraoke_OnClick(object sender, RoutedEventArgs e)

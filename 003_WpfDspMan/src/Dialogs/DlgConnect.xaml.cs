@@ -31,6 +31,14 @@ namespace WpfDspMan.Dialogs
             if (ListDevices.SelectedIndex < 0)
                 return;
             var pm = App.GetPortManager();
+            var mgn = App.GetManager();
+            // The refresh after this connect reads everything: with IsInit cleared the preset-name
+            // chain goes on to preset info and read-all, and IsBusy keeps the line-state check from
+            // starting a later read that would stop after the names.
+            mgn.IsBusy = true;
+            mgn.IsInit = false;
+            // Connect keeps an open device, so it is closed first and the chosen one is opened.
+            pm.Disconnect();
             pm.GetPort().GetManager().SetSelect(ListDevices.SelectedIndex);
             pm.Connect();
             IsConnectPressed = true;

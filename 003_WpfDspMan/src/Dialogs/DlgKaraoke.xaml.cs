@@ -72,8 +72,8 @@ namespace WpfDspMan.Dialogs
 
         private void LabelTitle_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            // DragMove requires the left mouse button to be held, otherwise it throws.
-            this.DragMove();
+            if (e.ChangedButton == MouseButton.Left)
+                this.DragMove();
         }
 
         private void LabelTitleBar_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
