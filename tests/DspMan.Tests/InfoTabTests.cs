@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using CommLib.bytes;
 using CommLib.xml;
@@ -55,6 +56,24 @@ namespace DspMan.Tests
             Assert.Equal(1, back.lx4_main_in_gain.Mute);
             Assert.Equal(3u, back.lx3_out_mode[4].Speaker);
             Assert.Equal(-2.5f, back.lk10_eq[14].Gain);
+        }
+
+        [Fact]
+        public void ShippedModeFileLoadsAsTheDefaultTable()
+        {
+            // DspTopMode loads "Mode/<name>.xml" from the working directory, the output directory
+            // the build copies Mode/ to.
+            var tab = DspManager.FileLoadXml(Path.Combine(AppContext.BaseDirectory, "Mode", "Default.xml"));
+
+            Assert.Equal(16, tab.InCh);
+            Assert.Equal(16, tab.OutCh);
+            Assert.Equal(31, tab.InEq);
+            Assert.Equal(31, tab.OutEq);
+            Assert.True(tab.InHl);
+            Assert.True(tab.OutHl);
+            // LoadDefault's EQ bands and limiter, which a new table does not have.
+            Assert.Equal(25, tab.l2_peq[0, 7, 1].Fc);
+            Assert.Equal(-45f, tab.lx10_peak[7].Thrd);
         }
 
         [Fact]

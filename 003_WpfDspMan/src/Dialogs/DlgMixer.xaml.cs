@@ -80,6 +80,7 @@ namespace WpfDspMan.Dialogs
 
             float gain = mix2.Gain;
             ushort pass = mix2.Pass;
+            ushort phase = mix2.Phase;
 
             if(it.Pass)
             {
@@ -93,8 +94,17 @@ namespace WpfDspMan.Dialogs
                 // cast.
                 pass = (ushort)(pass & (0xFFFF & ~(1 << row)));
             }
-            // Gain is resent unchanged from the table; only the pass mask and phase change here.
-            man.SetMixer(col, gain, pass, (ushort)(it.Phase ? 1 : 0));
+            // The phase mask has the same one bit per input row.
+            if(it.Phase)
+            {
+                phase = (ushort)(phase | (1 << row));
+            }
+            else
+            {
+                phase = (ushort)(phase & (0xFFFF & ~(1 << row)));
+            }
+            // Gain is resent unchanged from the table; only the pass and phase masks change here.
+            man.SetMixer(col, gain, pass, phase);
 
         }
     }

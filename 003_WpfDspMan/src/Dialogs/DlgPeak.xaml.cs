@@ -81,19 +81,20 @@ namespace WpfDspMan.Dialogs
         public bool Bypass { get; set; }
         private void DataToView()
         {
-            // Only asks the sliders to redraw; no slider value is assigned here.
-            SliderThrd.InvalidateVisual();
-            SliderRatio.InvalidateVisual();
-            SliderHold.InvalidateVisual();
-            SliderRelease.InvalidateVisual();
-            SliderKnee.InvalidateVisual();
+            // The properties raise no change notification, so the sliders are given the loaded
+            // values here in case their bindings were read before LoadConfig.
+            SliderThrd.Value = Thrd;
+            SliderRatio.Value = Ratio;
+            SliderHold.Value = Hold;
+            SliderRelease.Value = Release;
+            SliderKnee.Value = Knee;
         }
         public void LoadConfig(InfoTab tab, int ch)
         {
             var peak = tab.lx10_peak[ch];
             Index = ch;
             LabelChannel.Content = "OUT" + (ch + 1);
-            // Bypass is not loaded from the table, so it keeps whatever value it held before.
+            Bypass = peak.Bypass != 0;
             Thrd = peak.Thrd;
             Ratio = peak.Ratio;
             Hold = peak.Hold;

@@ -93,20 +93,21 @@ namespace WpfDspMan.Dialogs
         }
 
         /// <summary>
-        /// Only repaints the sliders; no slider value is assigned here.
+        /// The properties raise no change notification, so the sliders are given the loaded values
+        /// here in case their bindings were read before LoadConfig.
         /// </summary>
         private void DataToView()
         {
-            SliderThrd.InvalidateVisual();
-            SliderRatio.InvalidateVisual();
-            SliderAttack.InvalidateVisual();
-            SliderHold.InvalidateVisual();
-            SliderRelease.InvalidateVisual();
-            SliderKnee.InvalidateVisual();
+            SliderThrd.Value = Thrd;
+            SliderRatio.Value = Ratio;
+            SliderAttack.Value = Attack;
+            SliderHold.Value = Hold;
+            SliderRelease.Value = Release;
+            SliderKnee.Value = Knee;
         }
 
         /// <summary>
-        /// Copies the tab's compressor settings into the properties and repaints; it raises no
+        /// Copies the tab's compressor settings into the properties and the sliders; it raises no
         /// event.
         /// </summary>
         public void LoadConfig(InfoTab tab)
