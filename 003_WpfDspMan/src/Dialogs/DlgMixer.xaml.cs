@@ -79,33 +79,23 @@ namespace WpfDspMan.Dialogs
             AmMixerBase mix2 = man.Tab.l5_mixer[col];
 
             float gain = mix2.Gain;
-            ushort pass = mix2.Pass;
-            ushort phase = mix2.Phase;
-
-            if(it.Pass)
-            {
-                // Bit n of the pass mask routes input row n to this output, e.g. row 3 sets
-                // 0x0008.
-                pass = (ushort)(pass | (1 << row));
-            }
-            else
-            {
-                // Masking with 0xFFFF keeps the cleared mask within 16 bits before the ushort
-                // cast.
-                pass = (ushort)(pass & (0xFFFF & ~(1 << row)));
-            }
-            // The phase mask has the same one bit per input row.
-            if(it.Phase)
-            {
-                phase = (ushort)(phase | (1 << row));
-            }
-            else
-            {
-                phase = (ushort)(phase & (0xFFFF & ~(1 << row)));
-            }
+            // Bit n of the pass mask routes input row n to this output, e.g. row 3 sets 0x0008;
+            // the phase mask has the same one bit per input row.
+            ushort pass = SetRowBit(mix2.Pass, row, it.Pass);
+            ushort phase = SetRowBit(mix2.Phase, row, it.Phase);
             // Gain is resent unchanged from the table; only the pass and phase masks change here.
             man.SetMixer(col, gain, pass, phase);
 
+        }
+
+        private static ushort SetRowBit(ushort mask, int row, bool on)
+        {
+            if(on)
+            {
+                return (ushort)(mask | (1 << row));
+            }
+            // Masking with 0xFFFF keeps the cleared mask within 16 bits before the ushort cast.
+            return (ushort)(mask & (0xFFFF & ~(1 << row)));
         }
     }
 }
