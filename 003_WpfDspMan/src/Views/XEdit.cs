@@ -8,8 +8,8 @@ namespace WpfDspMan.Views
 {
     /// <summary>
     /// A TextBox for numbers. Enter, or leaving the box after an edit, commits the text: the number
-    /// is kept within Min and Max, stored in Value and announced with OnEditUpdate. Text that holds
-    /// no number is left as it is and announces nothing.
+    /// is kept within Min and Max, stored in Value and announced with OnEditUpdate. Text that is
+    /// not a number, such as a name, is left as it is and announces nothing.
     /// </summary>
     public class XEdit : TextBox
     {
@@ -67,7 +67,7 @@ namespace WpfDspMan.Views
         private void Commit()
         {
             double v;
-            if (!double.TryParse(CommLib.comm.StringHelper.GetNumber(Text), NumberStyles.Float, CultureInfo.CurrentCulture, out v))
+            if (!double.TryParse(Text, NumberStyles.Float, CultureInfo.CurrentCulture, out v))
                 return;
             v = Math.Max(Min, Math.Min(Max, v));
             Value = v;
