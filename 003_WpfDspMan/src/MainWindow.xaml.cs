@@ -584,7 +584,8 @@ namespace WpfDspMan
             // independent of the table's actual channel count.
             if (ch < 0 || ch >= 16) return;
 
-            BarDspEqualizer.LoadConfig(mgn.Tab, mgn.CurCh, mgn.MskCh);
+            // A link copies one channel onto its partner, so every panel shows the table again.
+            LoadAllConfig(mgn.Tab, mgn.CurCh, mgn.MskCh);
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace WpfDspMan.Views
                         item.IsMarked = true;
                         mgr.LinkSet(item.Index, item.IsMarked);
                         // Copies from ch onto the partner, so the clicked channel's settings win.
-                        if (mgr.LinkGet(item.Index)) if (ch != item.Index) mgr.CopyAndPutChannel(item.Index, ch);
+                        if (mgr.LinkGet(item.Index)) if (ch != item.Index) mgr.CopyAndPutChannel(ch, item.Index);
                     } else {
                         item.IsMarked = false;
                         mgr.LinkSet(item.Index, item.IsMarked);
