@@ -97,6 +97,7 @@ namespace WpfDspMan.Views
             // shown in the current unit.
             MainDelay.Clear();
             MainDelay.Unit = DelayUnit;
+            UpdateUnits();
 
             // Both lx3_out_mode and l6_delay must hold at least GetChsMax() entries.
             for (int i = 0; i < tab.GetChsMax(); i++)
@@ -309,8 +310,9 @@ namespace WpfDspMan.Views
         private void RadioXX_Checked(object sender, RoutedEventArgs e)
         {
             // This runs for whichever radio button becomes checked. GetUnits then reads all three
-            // buttons to decide the unit.
-            MainDelay.UpdateDelayUnit(GetUnits());
+            // buttons to decide the unit, which LoadConfig applies again after each reload.
+            DelayUnit = GetUnits();
+            MainDelay.UpdateDelayUnit(DelayUnit);
         }
 
         private void TextNoise_OnEditUpdateHandle(XEdit thiz, double val, double min, double max, object msg)
