@@ -164,10 +164,8 @@ namespace WpfDspMan.Views
 
             if (_isChanged)
             {
-                // The flag is used up by one change. It stays set while NotChange is true. It also
-                // stays set if a mouse handler assigns the value Value already holds, because this
-                // method is then not called. Either way it carries over to the next change,
-                // whatever its source.
+                // The flag is used up by one change. The mouse handlers also clear it after their
+                // write, so a write that changes nothing leaves nothing pending.
                 _isChanged = false;
                 if (Math.Abs(oldValue - newValue) > 0.1)
                 {
@@ -496,6 +494,7 @@ namespace WpfDspMan.Views
             {
                 Value = ViewToValue(_posXy, ActualWidth);
             }
+            _isChanged = false;
 
             InvalidateVisual();
 
@@ -561,6 +560,7 @@ namespace WpfDspMan.Views
 
                 _isChanged = true;
                 Value = val;
+                _isChanged = false;
 
             }
             InvalidateVisual();
