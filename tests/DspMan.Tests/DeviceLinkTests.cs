@@ -118,6 +118,7 @@ namespace DspMan.Tests
             _mgn.SetPeak(2, -20f, 10f, 50, 200, 3, false);
             _mgn.SetOutMode(3, 0, (byte)ESite.SITE_R, (byte)ESide.SIDE_L, (byte)ESpeaker.SPEAKER_H);
             _mgn.SetKaraokeMode(1);
+            _mgn.SetKaraokeInpGain(-4f, true);
 
             var tab = ReadAll();
             Assert.Equal((2u, -6f), (tab.lx1_inp_src.Mode, tab.lx1_inp_src.Gain));
@@ -129,6 +130,7 @@ namespace DspMan.Tests
             Assert.Equal((-20f, 200u), (tab.lx10_peak[2].Thrd, tab.lx10_peak[2].Release));
             Assert.Equal(((uint)ESite.SITE_R, (uint)ESpeaker.SPEAKER_H), (tab.lx3_out_mode[3].Site, tab.lx3_out_mode[3].Speaker));
             Assert.Equal(1, tab.lk2_mode.Mode);
+            Assert.Equal((-4f, (byte)1), (tab.lk1_inp_gain.Gain, tab.lk1_inp_gain.Mute));
         }
 
         [Fact]

@@ -1870,9 +1870,9 @@ namespace WpfDspMan.Datas
         /// The karaoke setters send to the device. Apart from EQ bypass and reset, they do not
         /// update `Tab`.
         /// </summary>
-        public void SetKaraokeInpGain(float gain)
+        public void SetKaraokeInpGain(float gain, bool mute)
         {
-            byte[] cmd = FunIndex.FuncSetAudio(_cmd.CmdSetKaraokeInpGain(gain, false, false));
+            byte[] cmd = FunIndex.FuncSetAudio(_cmd.CmdSetKaraokeInpGain(gain, mute, false));
             PortWrite(cmd);
         }
 

@@ -56,7 +56,7 @@ namespace WpfDspMan.Views
         {
             if (_notChange)
                 return;
-            App.GetManager().SetKaraokeInpGain((float)pos);
+            App.GetManager().SetKaraokeInpGain((float)pos, mute);
         }
 
         void Main_OnKarEffectMode(UserControl ctrl, int mode, object obj)
