@@ -9,7 +9,8 @@ namespace WpfDspMan.Views
     /// <summary>
     /// A TextBox for numbers. Enter, or leaving the box after an edit, commits the text: the number
     /// is kept within Min and Max, stored in Value and announced with OnEditUpdate. Text that is
-    /// not a number, such as a name, is left as it is and announces nothing.
+    /// not a number, such as a name, is left as it is and announces nothing. Value starts as NaN,
+    /// so the first value a box receives, 0 included, is shown.
     /// </summary>
     public class XEdit : TextBox
     {
@@ -18,7 +19,7 @@ namespace WpfDspMan.Views
         public event EditUpdateEvent OnEditUpdate;
 
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(double), typeof(XEdit),
-            new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
+            new FrameworkPropertyMetadata(double.NaN, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
 
         public double Value
         {
