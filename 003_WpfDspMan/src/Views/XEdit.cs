@@ -71,7 +71,8 @@ namespace WpfDspMan.Views
             if (!double.TryParse(Text, NumberStyles.Float, CultureInfo.CurrentCulture, out v))
                 return;
             v = Math.Max(Min, Math.Min(Max, v));
-            Value = v;
+            // SetCurrentValue keeps a one-way binding and still updates a two-way binding's source.
+            SetCurrentValue(ValueProperty, v);
             ShowValue();
             OnEditUpdate?.Invoke(this, v, Min, Max, Tag);
         }
