@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 
 namespace WpfDspMan.Views
@@ -9,8 +10,9 @@ namespace WpfDspMan.Views
     /// <summary>
     /// A TextBox for numbers. Enter, or leaving the box after an edit, commits the text: the number
     /// is kept within Min and Max, stored in Value and announced with OnEditUpdate. Text that is
-    /// not a number, such as a name, is left as it is and announces nothing. Value starts as NaN,
-    /// so the first value a box receives, 0 included, is shown.
+    /// not a number, such as a name, is left as it is and announces nothing. So is the text of a box
+    /// whose Value nothing binds and whose OnEditUpdate nothing handles. Value starts as NaN, so
+    /// the first value a box receives, 0 included, is shown.
     /// </summary>
     public class XEdit : TextBox
     {
@@ -68,6 +70,8 @@ namespace WpfDspMan.Views
         private void Commit()
         {
             double v;
+            if (OnEditUpdate == null && !BindingOperations.IsDataBound(this, ValueProperty))
+                return;
             if (!double.TryParse(Text, NumberStyles.Float, CultureInfo.CurrentCulture, out v))
                 return;
             v = Math.Max(Min, Math.Min(Max, v));
