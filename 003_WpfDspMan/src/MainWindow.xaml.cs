@@ -228,11 +228,14 @@ namespace WpfDspMan
         {
             // A stored current channel can lie beyond the channel count of the loaded table (for
             // instance after a preset with fewer channels); it is reset to channel 0 with mask -1
-            // rather than letting every bar index past its channel arrays.
+            // rather than letting every bar index past its channel arrays. The manager keeps the
+            // reset too, so the channel shown is the channel edited.
             if (ch >= tab.GetChsMax())
             {
                 ch = 0;
                 msk = -1;
+                App.GetManager().CurCh = ch;
+                App.GetManager().MskCh = msk;
             }
 
             UpdateTitlebar();
@@ -562,7 +565,9 @@ namespace WpfDspMan
             DspManager mgn = App.GetManager();
 
             // The new table is stored, then the whole configuration is saved, and only after that
-            // is the GUI reloaded from the stored table.
+            // is the GUI reloaded from the stored table. As with a preset read, a mode file must
+            // not change the device's product id.
+            inf.SetProductId(mgn.Tab.GetProductId());
             mgn.SetInfo(inf);
 
             mgn.DoSaveAll();
