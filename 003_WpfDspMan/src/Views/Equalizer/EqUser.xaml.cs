@@ -1938,7 +1938,7 @@ namespace WpfDspMan.Views.Equalizer
 
                 foreach (EqItem item in _eqItems)
                 {
-                    if (item.IsInRect(p))
+                    if (item.Visible && item.IsInRect(p))
                     {
                         item.IsPressed = true;
                         item.IsSelect = true;
@@ -2235,9 +2235,9 @@ namespace WpfDspMan.Views.Equalizer
 
                                 if (qt.IsSelect)
                                 {
-                                    // Q comes from the horizontal distance between the handle and
-                                    // the band item's left edge.
-                                    double q = EqQtag.Length2Q(Math.Abs(x - item.X));
+                                    // Q comes from the same geometry that MakeTags places the
+                                    // handles with: centre to centre, less half the band item.
+                                    double q = EqQtag.Length2Q(Math.Abs(x + EqQtag.Radius - item.GetCenter().X) - item.W / 2);
                                     peq[item.EqIndex].Q = (float)q;
                                     item.MoveTags(q);
 
