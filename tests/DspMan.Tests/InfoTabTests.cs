@@ -63,7 +63,11 @@ namespace DspMan.Tests
         {
             // DspTopMode loads "Mode/<name>.xml" from the working directory, the output directory
             // the build copies Mode/ to.
-            var tab = DspManager.FileLoadXml(Path.Combine(AppContext.BaseDirectory, "Mode", "Default.xml"));
+            // The mode's table starts from the live one, so the enhance Q, which the file lacks,
+            // survives.
+            var live = new InfoTab();
+            live.lx7_high_enhance.Q = 0.707f;
+            var tab = DspManager.FileLoadXml(Path.Combine(AppContext.BaseDirectory, "Mode", "Default.xml"), live);
 
             Assert.Equal(16, tab.InCh);
             Assert.Equal(16, tab.OutCh);
@@ -74,6 +78,7 @@ namespace DspMan.Tests
             // LoadDefault's EQ bands and limiter, which a new table does not have.
             Assert.Equal(25, tab.l2_peq[0, 7, 1].Fc);
             Assert.Equal(-45f, tab.lx10_peak[7].Thrd);
+            Assert.Equal(0.707f, tab.lx7_high_enhance.Q);
         }
 
         [Fact]

@@ -1011,11 +1011,13 @@ namespace WpfDspMan.Datas
         }
 
         /// <summary>
-        /// This parses a file into a separate table, without touching the live `Tab` or the device.
+        /// This parses a file into a separate table, started as a copy of `from`, so what the file
+        /// lacks keeps that table's value. Neither `from` nor the device is touched.
         /// </summary>
-        public static InfoTab FileLoadXml(string path)
+        public static InfoTab FileLoadXml(string path, InfoTab from)
         {
             InfoTab info = new InfoTab();
+            info.Copy(from);
             XmlItem xRoot = XmlFile.Load(path);
             info.OnXmlReadWrite(xRoot, false);
             return info;

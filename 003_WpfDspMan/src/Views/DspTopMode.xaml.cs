@@ -80,7 +80,7 @@ namespace WpfDspMan.Views
 
             // Rebuilds the path from the shown name, so it matches only files listed from the same
             // working directory.
-            var inft = DspManager.FileLoadXml("Mode/" + str+ ".xml");
+            var inft = DspManager.FileLoadXml("Mode/" + str+ ".xml", App.GetManager().Tab);
             OnUpdateHandle?.Invoke(this, inft, 0, str);
         }
 
