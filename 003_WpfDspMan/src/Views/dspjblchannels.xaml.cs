@@ -47,8 +47,14 @@ namespace WpfDspMan.Views
 
         public void LoadConfig(InfoTab tab, int ch, int mask)
         {
-            // Items at positions from GetChsMax() upward stay loaded but are disabled.
-            for (int i = 0; i < _arrOneCh.Length; i++) _arrOneCh[i].LoadConfig(i, tab, ch, mask, i < tab.GetChsMax());
+            // Items at positions from GetChsMax() upward stay loaded but are disabled. The marks and
+            // the link checkbox show the manager's links for the direction in view.
+            var mgr = App.GetManager();
+            for (int i = 0; i < _arrOneCh.Length; i++) {
+                _arrOneCh[i].IsMarked = mgr.LinkGet(i);
+                _arrOneCh[i].LoadConfig(i, tab, ch, mask, i < tab.GetChsMax());
+            }
+            UpdateLinkState();
         }
 
         /// <summary>
@@ -235,6 +241,7 @@ namespace WpfDspMan.Views
                 if (!_arrOneCh[sel].IsMarked)
                 {
                     _arrOneCh[sel].IsMarked = true;
+                    mgr.LinkSet(sel, true);
                     OnChannelLinkedHandle?.Invoke(_arrOneCh[sel], sel, true);
                     isChecked++;
                 }
@@ -258,6 +265,8 @@ namespace WpfDspMan.Views
                 var idx = sel / 2 * 2;
                 _arrOneCh[idx].IsMarked     = true;
                 _arrOneCh[idx + 1].IsMarked = true;
+                mgr.LinkSet(idx, true);
+                mgr.LinkSet(idx + 1, true);
                 // The copy goes from SelCh to whichever pair member is not SelCh.
                 if (mgr.SelCh != idx) mgr.CopyAndPutChannel(mgr.SelCh, idx);
                 else mgr.CopyAndPutChannel(mgr.SelCh, idx + 1);
@@ -273,6 +282,7 @@ namespace WpfDspMan.Views
                 {
                     if (item.IsMarked) {
                         item.IsMarked = false;
+                        mgr.LinkSet(item.Index, false);
                         OnChannelLinkedHandle?.Invoke(item, item.Index, false);
                     }
                 }
