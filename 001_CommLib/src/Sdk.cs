@@ -53,6 +53,7 @@ namespace CommLib
             if (array == null)
             {
                 p.Append("(空)\n");
+                Console.Write(p.ToString());
                 return;
             }
             p.Append("array[" + array.Length + "]=");
@@ -78,6 +79,7 @@ namespace CommLib
                     p.Append("\n");
             }
             p.Append("}\n");
+            Console.Write(p.ToString());
         }
 
         internal static string ArrayToText(byte[] array)

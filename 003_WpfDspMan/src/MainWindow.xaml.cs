@@ -1486,7 +1486,16 @@ namespace WpfDspMan
 
             mgn.CurrFilePath = file.FileName;
 
-            mgn.FileBinUpdate(mgn.CurrFilePath,false);
+            try
+            {
+                mgn.FileBinUpdate(mgn.CurrFilePath,false);
+            }
+            catch (System.IO.IOException ex)
+            {
+                // The file could not be opened: the table and the device stay as they are.
+                DlgMsgBox.ShowBox(this.FindResource("Tooltip") as string, ex.Message);
+                return;
+            }
 
             UpdateAllGui();
         }
@@ -1522,7 +1531,14 @@ namespace WpfDspMan
                 mgn.CurrFilePath = file.FileName;
             }
 
-            mgn.FileBinUpdate(mgn.CurrFilePath,true);
+            try
+            {
+                mgn.FileBinUpdate(mgn.CurrFilePath, true);
+            }
+            catch (System.IO.IOException)
+            {
+                DlgMsgBox.ShowBox(this.FindResource("Tooltip") as string, this.FindResource("Save Failed") as string);
+            }
         }
 
         /// <summary>
@@ -1552,7 +1568,14 @@ namespace WpfDspMan
 
             mgn.CurrFilePath = file.FileName;
 
-            mgn.FileBinUpdate(mgn.CurrFilePath, true);
+            try
+            {
+                mgn.FileBinUpdate(mgn.CurrFilePath, true);
+            }
+            catch (System.IO.IOException)
+            {
+                DlgMsgBox.ShowBox(this.FindResource("Tooltip") as string, this.FindResource("Save Failed") as string);
+            }
         }
 
         /// <summary>

@@ -21,9 +21,12 @@ namespace DspMan.Tests
             tab.lx10_peak[1].Knee = 7;
             tab.l5_mixer[0].Pass = 0x0005;
             var path = TempFile(".dspcfg");
+            File.WriteAllBytes(path, new byte[1 << 20]);
             var bw = new ByteFile(path, true);
             tab.OnReadWrite(bw);
             bw.Close();
+            Assert.True(new FileInfo(path).Length < 1 << 20);
+            Assert.Throws<IOException>(() => new ByteFile(TempFile(".dspcfg"), false));
 
             var back = new InfoTab();
             var br = new ByteFile(path, false);

@@ -25,15 +25,16 @@ namespace CommLib.bytes
         private Stream _xos;
 
         /// <summary>
-        /// Opens the file at once. If opening fails, the exception is swallowed and _fio stays
-        /// null, so later reads and writes find no stream.
+        /// Opens the file at once. If opening fails, this throws an IOException, so no read or
+        /// write runs without a stream.
         /// </summary>
         public ByteFile(string path, bool write)
         {
             _filePath = path;
             _write = write;
             _streamType = STREAM_TYPE_FILE;
-            Open();
+            if (!Open())
+                throw new IOException("Cannot open " + path);
         }
 
         /// <summary>
@@ -152,9 +153,8 @@ namespace CommLib.bytes
                 {
                     try
                     {
-                        // OpenOrCreate does not truncate, so writing a shorter payload over an
-                        // older file leaves its old tail bytes in place.
-                        _fio = new FileStream(_filePath, FileMode.OpenOrCreate);
+                        // Create truncates, so a shorter payload leaves no old tail bytes behind.
+                        _fio = new FileStream(_filePath, FileMode.Create);
                     }
                     catch (IOException)
                     {
@@ -184,7 +184,7 @@ namespace CommLib.bytes
                 }
             }
 
-            return true;
+            return _fio != null;
         }
 
         public void Close()
@@ -225,8 +225,16 @@ namespace CommLib.bytes
                 default:
                     return null;
             }
+            // A stream that can't seek has no length, so it is first copied to memory.
+            if (stream != null && !stream.CanSeek)
+            {
+                MemoryStream ms = new MemoryStream();
+                stream.CopyTo(ms);
+                ms.Position = 0;
+                stream = ms;
+            }
             // The size is the whole stream length, but reading starts at the current position.
-            int size = (int)stream.Length;
+            int size = (int)(stream?.Length ?? 0);
             if (size > 0)
             {
                 buf = new byte[size];

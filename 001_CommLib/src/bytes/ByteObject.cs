@@ -394,9 +394,8 @@ namespace CommLib.bytes
                 case EVarType.VAR_TYPE_UNKNOW:
                 case EVarType.VAR_TYPE_OBJECT:
                 default:
-                    // Unknown and object types report 0 bytes, even though toBytes still writes a
-                    // tag byte for them.
-                    return 0;
+                    // Unknown and object types have no payload: only the tag byte toBytes writes.
+                    return size;
             }
         }
         /// <summary>
@@ -895,7 +894,7 @@ namespace CommLib.bytes
                     }
                     break;
                 // Object values have no encoding here; only the tag byte is written, and getSize
-                // returns 0 for them.
+                // counts just that byte.
                 case EVarType.VAR_TYPE_UNKNOW:
                 case EVarType.VAR_TYPE_OBJECT:
                 default:
@@ -1262,9 +1261,9 @@ namespace CommLib.bytes
                     break;
                 case EVarType.VAR_TYPE_ARRAY:
                     sb.Append("bytes[");
-                    sb.Append(_arrayValue.Length);
+                    sb.Append(_arrayValue?.Length ?? 0);
                     sb.Append("]:{");
-                    foreach (byte bv in _arrayValue)
+                    foreach (byte bv in _arrayValue ?? new byte[0])
                     {
                         // Each byte prints as uppercase hex with no padding, so 0x0A shows as "A".
                         sb.AppendFormat("{0,1:X},", bv);
@@ -1273,9 +1272,9 @@ namespace CommLib.bytes
                     break;
                 case EVarType.VAR_TYPE_LIST:
                     {
-                        int listLen = _listValue.Count;
+                        int listLen = _listValue?.Count ?? 0;
                         sb.Append("list["); sb.Append(listLen); sb.Append("]:{");
-                        foreach (ByteObject o in _listValue)
+                        foreach (ByteObject o in _listValue ?? new List<ByteObject>())
                         {
                             sb.Append(o); sb.Append(',');
                         }

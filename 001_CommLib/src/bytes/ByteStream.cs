@@ -20,9 +20,8 @@ public class ByteStream
 
     /// <summary>
     /// The argument only picks the type to read, and its value is ignored. It reads little-endian
-    /// and returns the value boxed, or null for an unsupported type. The float and double branches
-    /// pass GetArray's result straight to BitConverter, so a short buffer makes them throw instead
-    /// of returning 0.
+    /// and returns the value boxed, or null for an unsupported type. Like the other getters, the
+    /// float and double branches give 0 when too few bytes remain.
     /// </summary>
     public object GetLsbX<T>(T d)
     {   // Type - not Object. Need to check type before casting otherwise type error!
@@ -45,17 +44,16 @@ public class ByteStream
         else if (d is ulong)
             return GetUint64();
         if (d is float)
-            return BitConverter.ToSingle(GetArray(4), 0);
+            return GetArray(4) is byte[] f ? BitConverter.ToSingle(f, 0) : 0f;
         else if (d is double)
-            return BitConverter.ToDouble(GetArray(8), 0);
+            return GetArray(8) is byte[] g ? BitConverter.ToDouble(g, 0) : 0.0;
         else
             return null;
     }
 
 
     /// <summary>
-    /// This is the big-endian counterpart of GetLsbX, returning the same boxed value or null. For
-    /// the list backing, the 16/32/64-bit readers it calls still assemble the value little-endian.
+    /// This is the big-endian counterpart of GetLsbX, returning the same boxed value or null.
     /// </summary>
     public object GetMsbX<T>(T d)
     {   // Type - not Object. Need to check type before casting otherwise type error!
@@ -78,9 +76,9 @@ public class ByteStream
         if (d is ulong)
             return GetUint64Msb();
         if (d is float)
-            return BitConverter.ToSingle(GetArray(4).Reverse().ToArray(), 0);
+            return GetArray(4) is byte[] f ? BitConverter.ToSingle(f.Reverse().ToArray(), 0) : 0f;
         if (d is double)
-            return BitConverter.ToDouble(GetArray(8).Reverse().ToArray(), 0);
+            return GetArray(8) is byte[] g ? BitConverter.ToDouble(g.Reverse().ToArray(), 0) : 0.0;
         return null;
     }
 
@@ -109,7 +107,7 @@ public class ByteStream
                 _list.Add(c);
             return true;
         }
-        else if (_pos < _array.Length && (_pos + a.Length) < _array.Length)
+        else if (_pos < _array.Length && (_pos + a.Length) <= _array.Length)
         {
             foreach (var c in a)
                 _array[_pos++] = c;
@@ -430,8 +428,7 @@ public class ByteStream
 
     /// <summary>
     /// In either backing, indexes past the end of a are skipped, so fewer than len bytes may be
-    /// written. In the array branch the room check counts offset as well, so a large offset can
-    /// reject data that would fit.
+    /// written.
     /// </summary>
     public bool Put(byte[] a, int offset, int len)
     {
@@ -444,7 +441,7 @@ public class ByteStream
             }
             return true;
         }
-        else if ((_pos + len + offset) <= _array.Length)
+        else if ((_pos + len) <= _array.Length)
         {
             for (var i = 0; i < len; i++)
             {
@@ -512,7 +509,7 @@ public class ByteStream
                 _list.Add(a[offset + len - i - 1]);
             return true;
         }
-        if (_pos + offset + len <= _array.Length)
+        if (_pos + len <= _array.Length)
         {
             for (var i = 0; i < len; i++)
                 _array[_pos++] = a[offset + len - i - 1];
@@ -573,7 +570,7 @@ public class ByteStream
     }
 
     /// <summary>
-    /// Only meaningful for the array backing. With a list backing _array is null, so this throws.
+    /// Only meaningful for the array backing. With a list backing _array is empty, so this is true.
     /// </summary>
     public bool IsEmpty()
     {
@@ -590,7 +587,7 @@ public class ByteStream
     }
 
     private int _pos;
-    private byte[] _array;
+    private byte[] _array = new byte[0];
     private readonly List<byte> _list;
 
     /// <summary>
@@ -603,8 +600,8 @@ public class ByteStream
     }
 
     /// <summary>
-    /// Stores a copy, so later changes to a do not affect the stream. A null a leaves both backings
-    /// null.
+    /// Stores a copy, so later changes to a do not affect the stream. A null a leaves the array
+    /// empty.
     /// </summary>
     public ByteStream(byte[] a)
     {
@@ -826,13 +823,11 @@ public class ByteStream
 
     public short GetInt16Msb()
     {
-        // For the list backing this branch assembles little-endian, the same as GetInt16. Only the
-        // array branch below is big-endian.
         if (_list != null && _pos + 1 < _list.Count)
         {
             var a = (short)_list[_pos++];
             var b = (short)_list[_pos++];
-            return ((short)(((a) & 0xFF) | (((b) & 0xFF) << 8)));
+            return ((short)(((b) & 0xFF) | (((a) & 0xFF) << 8)));
         }
         if (_pos + 1 < _array.Length)
         {
@@ -850,7 +845,7 @@ public class ByteStream
         {
             var a = _list[_pos++];
             var b = _list[_pos++];
-            return ((ushort)(((a) & 0xFF) | ((b & 0xFF) << 8)));
+            return ((ushort)(((b) & 0xFF) | ((a & 0xFF) << 8)));
         }
         if (_pos + 1 < _array.Length)
         {
@@ -905,14 +900,13 @@ public class ByteStream
 
     public int GetInt32Msb()
     {
-        // The list branch assembles little-endian, and only the array branch reads big-endian.
         if (_list != null && _pos + 3 < _list.Count)
         {
             var a = (int)_list[_pos++];
             var b = (int)_list[_pos++];
             var c = (int)_list[_pos++];
             var d = (int)_list[_pos++];
-            return (((a) & 0xFF) | (((b) & 0xFF) << 8) | (((c) & 0xFF) << 16) | (((d) & 0xFF) << 24));
+            return (((d) & 0xFF) | (((c) & 0xFF) << 8) | (((b) & 0xFF) << 16) | (((a) & 0xFF) << 24));
         }
         if (_pos + 3 < _array.Length)
         {
@@ -933,7 +927,7 @@ public class ByteStream
             uint b = _list[_pos++];
             uint c = _list[_pos++];
             uint d = _list[_pos++];
-            return (((a) & 0xFF) | (((b) & 0xFF) << 8) | (((c) & 0xFF) << 16) | (((d) & 0xFF) << 24));
+            return (((d) & 0xFF) | (((c) & 0xFF) << 8) | (((b) & 0xFF) << 16) | (((a) & 0xFF) << 24));
         }
         if (_pos + 3 < _array.Length)
         {
@@ -1012,7 +1006,6 @@ public class ByteStream
 
     public Int64 GetInt64Msb()
     {
-        // The list branch assembles little-endian, and only the array branch reads big-endian.
         if (_list != null && _pos + 7 < _list.Count)
         {
             var a = (Int64)_list[_pos++];
@@ -1023,8 +1016,8 @@ public class ByteStream
             var f = (Int64)_list[_pos++];
             var g = (Int64)_list[_pos++];
             var h = (Int64)_list[_pos++];
-            return (((a) & 0xFF) | (((b) & 0xFF) << 8) | (((c) & 0xFF) << 16) | (((d) & 0xFF) << 24) |
-                    (((e) & 0xFF) << 32) | (((f) & 0xFF) << 40) | (((g) & 0xFF) << 48) | (((h) & 0xFF) << 56));
+            return (((h) & 0xFF) | (((g) & 0xFF) << 8) | (((f) & 0xFF) << 16) | (((e) & 0xFF) << 24) |
+                    (((d) & 0xFF) << 32) | (((c) & 0xFF) << 40) | (((b) & 0xFF) << 48) | (((a) & 0xFF) << 56));
         }
         if (_pos + 7 < _array.Length)
         {
@@ -1054,8 +1047,8 @@ public class ByteStream
             UInt64 f = _list[_pos++];
             UInt64 g = _list[_pos++];
             UInt64 h = _list[_pos++];
-            return (((a) & 0xFF) | (((b) & 0xFF) << 8) | (((c) & 0xFF) << 16) | (((d) & 0xFF) << 24) |
-                    (((e) & 0xFF) << 32) | (((f) & 0xFF) << 40) | (((g) & 0xFF) << 48) | (((h) & 0xFF) << 56));
+            return (((h) & 0xFF) | (((g) & 0xFF) << 8) | (((f) & 0xFF) << 16) | (((e) & 0xFF) << 24) |
+                    (((d) & 0xFF) << 32) | (((c) & 0xFF) << 40) | (((b) & 0xFF) << 48) | (((a) & 0xFF) << 56));
         }
         if (_pos + 7 < _array.Length)
         {
@@ -1074,12 +1067,12 @@ public class ByteStream
     }
 
     /// <summary>
-    /// The list branch uses a strict &lt;, so it cannot read the very last list byte. The array
-    /// branch uses &lt;=. When the read is refused it returns null and _pos is unchanged.
+    /// Reads len bytes, up to and including the last one. When the read is refused it returns null
+    /// and _pos is unchanged.
     /// </summary>
     public byte[] GetArray(int len)
     {
-        if (_list != null && _pos + len < _list.Count)
+        if (_list != null && _pos + len <= _list.Count)
         {
             var a = new byte[len];
             for (var i = 0; i < len; i++)
@@ -1098,7 +1091,7 @@ public class ByteStream
 
     /// <summary>
     /// Returns the len bytes reversed. It returns null for len &lt;= 0 or when too few bytes
-    /// remain. As in GetArray, the list branch needs one extra byte beyond len.
+    /// remain.
     /// </summary>
     public byte[] GetArrayMsb(int len)
     {
@@ -1106,7 +1099,7 @@ public class ByteStream
         {
             if (_list != null)
             {
-                if ((_pos + len < _list.Count))
+                if ((_pos + len <= _list.Count))
                 {
                     var a = new byte[len];
                     for (var i = 0; i < len; i++)

@@ -62,10 +62,10 @@ namespace CommLib.comm
 		private void Load(string name)
 		{
 			// A missing or unreadable file is ignored and leaves the settings empty, as does a
-			// file that fails partway through reading.
+			// file that fails partway through reading; the file is closed either way.
 			try
 			{
-				FileStream file = new FileStream(name, System.IO.FileMode.Open, FileAccess.Read, FileShare.None);
+				using FileStream file = new FileStream(name, System.IO.FileMode.Open, FileAccess.Read, FileShare.None);
 				ByteFile b = new ByteFile(file, false);
 				b.ReadWrite(this);
 				file.Close();
@@ -90,7 +90,7 @@ namespace CommLib.comm
 				{
 					File.Delete(name);
 				}
-				FileStream file = new FileStream(name, System.IO.FileMode.CreateNew, FileAccess.Write, FileShare.None);
+				using FileStream file = new FileStream(name, System.IO.FileMode.CreateNew, FileAccess.Write, FileShare.None);
 				ByteFile b = new ByteFile(file, true);
 				b.ReadWrite(this);
 				file.Close();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Security;
 
 namespace CommLib.xml
 {
@@ -137,9 +138,8 @@ namespace CommLib.xml
             {
                 try
                 {
-                    // Parses with the current culture, so the decimal separator depends on the
-                    // machine's locale.
-                    ret[i] = float.Parse(t[i]);
+                    // Parses invariant, as XmlParam writes a float list.
+                    ret[i] = float.Parse(t[i], CultureInfo.InvariantCulture);
                 }
                 catch (OverflowException)
                 {
@@ -445,7 +445,7 @@ namespace CommLib.xml
                     if (Value.Length > 0)
                     {
                         m += (">");
-                        m += Value;
+                        m += SecurityElement.Escape(Value);
                         m = m + "</" + Name + ">";
                     }
                     else

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Security;
 
 namespace CommLib.xml
 {
@@ -63,7 +65,8 @@ namespace CommLib.xml
             {
                 for (var i = 0; i < val.Count; i++)
                 {
-                    v += val[i];
+                    // Invariant, so a decimal comma can't mix with the list's commas.
+                    v += val[i].ToString(CultureInfo.InvariantCulture);
                     if (i < val.Count - 1)
                         v += ",";
                 }
@@ -73,7 +76,7 @@ namespace CommLib.xml
 
         public String ToXml()
         {
-            return Name + "=\"" + Value + "\"";
+            return Name + "=\"" + SecurityElement.Escape(Value) + "\"";
         }
 
         public override string ToString()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 
 namespace CommLib.xml
 {
@@ -46,7 +47,7 @@ namespace CommLib.xml
                 {
                     return t;
                 }
-                p.Value = t.Value;
+                p.Value = WebUtility.HtmlDecode(t.Value);
                 m.Params.Add(p);
             } while (!xs.IsEnd());
             return t;
@@ -113,7 +114,7 @@ namespace CommLib.xml
                 if (t.Type == EXmlType.XML_DATA)
                 {
                     //匹配了
-                    m.Value = t.Value;
+                    m.Value = WebUtility.HtmlDecode(t.Value);
                 }
                 else
                 {
@@ -143,8 +144,8 @@ namespace CommLib.xml
         }
 
         /// <summary>
-        /// Rebuilds the tree from the flat list of marks with a stack; the first mark becomes the
-        /// root, and comments are dropped.
+        /// Rebuilds the tree from the flat list of marks with a stack; the first mark that is no
+        /// comment becomes the root, and comments are dropped.
         /// </summary>
         private static XmlItem MakeItem(IReadOnlyList<XmlMark> l)
         {
@@ -155,12 +156,15 @@ namespace CommLib.xml
             var s = new Stack<XmlItem>();
 
             var level = 0;
-            var r = new XmlItem(l[0]);
+            var first = 0;
+            while (first < l.Count - 1 && l[first].IsComment)
+                first++;
+            var r = new XmlItem(l[first]);
 
             s.Push(r);
 
             level++;
-            for (var i = 1; i < l.Count; i++)
+            for (var i = first + 1; i < l.Count; i++)
             {
                 XmlMark m = l[i];
                 var item = new XmlItem(m);

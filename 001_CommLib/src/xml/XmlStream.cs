@@ -66,7 +66,8 @@ namespace CommLib.xml
         // ReSharper disable once UnusedMember.Global
         public void Open(string filePath)
         {
-            _fs = new FileStream(filePath, FileMode.OpenOrCreate);
+            _fs?.Close();
+            _fs = new FileStream(filePath, _isWrite ? FileMode.Create : FileMode.OpenOrCreate);
             if (_isWrite)
                 return;
 
@@ -188,9 +189,8 @@ namespace CommLib.xml
 
                         if (FindByte(ArrayCommR))
                         {
-                            // Skips the "-->" and one byte more, which is the character after the
-                            // comment.
-                            for (int i = 0; i < ArrayCommR.Length + 1; i++)
+                            // Skips the "-->", so the next call starts right after the comment.
+                            for (int i = 0; i < ArrayCommR.Length; i++)
                             {
                                 GetChar();
                             }
@@ -260,8 +260,9 @@ namespace CommLib.xml
                                 c = GetChar();
                             }
                             // Steps back past the first non-identifier character so the next call
-                            // reads it.
-                            UnGetChar(1);
+                            // reads it; at the end nothing was read, so there is no step back.
+                            if (c != '\0')
+                                UnGetChar(1);
                         }
                         else
                         {
@@ -284,7 +285,8 @@ namespace CommLib.xml
                             value += ((char)c).ToString();
                             c = GetChar();
                         }
-                        UnGetChar(1);
+                        if (c != '\0')
+                            UnGetChar(1);
                     }
                     break;
             }

@@ -69,7 +69,7 @@ namespace PortLib
 
         /// <summary>
         /// Builds a multi-line dump with 16 values per row, each row prefixed by its start index in
-        /// 4-digit hex (0000:, 0010:, ...). The text it builds is never returned or written out.
+        /// 4-digit hex (0000:, 0010:, ...), and writes it to the console.
         /// </summary>
         public static void DumpPrint<T>(T[] array)
         {
@@ -120,6 +120,7 @@ namespace PortLib
 
                 sb.Append("}\n");
             }
+            System.Console.Write(sb.ToString());
         }
 
         internal static string ArrayToText(byte[] array)
