@@ -11,9 +11,15 @@ using Xunit;
 
 namespace DspMan.Tests
 {
-    public class PortLibTests : IPortStream
+    public class PortLibTests : IPortStream, IPortEvent
     {
         private readonly List<byte> _received = new List<byte>();
+        private readonly List<PortEvenType> _events = new List<PortEvenType>();
+
+        void IPortEvent.OnPortEvent(EPortType type, PortEvenType e, object device, string message)
+        {
+            lock (_events) _events.Add(e);
+        }
 
         void IPortStream.OnReceive(byte[] data)
         {
@@ -49,6 +55,7 @@ namespace DspMan.Tests
             var man = new PortTcp(null);
             man.config("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
             man.SetStream(this);
+            man.SetEvent(this);
             try
             {
                 man.Connect();
@@ -63,6 +70,10 @@ namespace DspMan.Tests
                 ns.Write(new byte[] { 9, 8 }, 0, 2);
                 Assert.True(WaitReceived(2));
                 Assert.Equal(new byte[] { 9, 8 }, _received.ToArray());
+
+                // The peer closing the link ends the reader with DISCONNECTED.
+                peer.Close();
+                Assert.True(WaitUntil(() => { lock (_events) return _events.Contains(PortEvenType.PORT_EVENT_DISCONNECTED); }));
             }
             finally
             {

@@ -3,7 +3,7 @@ using System;
 namespace PortLib.Port.Ble
 {
     /// <summary>
-    /// Bluetooth Low Energy manager: every operation is empty, and IsConnected always returns true.
+    /// Bluetooth Low Energy manager: every operation is empty, and it never connects.
     /// </summary>
     public class ManagerBle : ManagerBase
     {
@@ -46,9 +46,8 @@ namespace PortLib.Port.Ble
         //------------------------------------------------------------
         public override bool IsConnected()
         {
-            // Always returns true, so callers that check IsConnected will go on to call PortWrite,
-            // which does nothing.
-            return true;
+            // Connect does nothing, so there is never a connection to send on.
+            return false;
         }
         //------------------------------------------------------------
         public override void Scan(bool onOff)

@@ -112,19 +112,22 @@ namespace PortLib.Port.Tcp
             {
                 if (mTcpThread.IsAlive)
                 {
-                    // Thread.Abort is not supported on every runtime. This call has no try/catch,
-                    // unlike the one in Disconnect, so an exception here would leave Connect.
-                    mTcpThread.Abort();
-                    mTcpThread.Interrupt();
+                    // Thread.Abort is not supported on every runtime, so it is guarded as in
+                    // Disconnect; closing the client below ends the old read.
+                    try
+                    {
+                        mTcpThread.Abort();
+                        mTcpThread.Interrupt();
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
                 mTcpThread = null;
             }
             if (tcpClient != null)
             {
-                if (tcpClient.Connected)
-                {
-                    tcpClient.Close();
-                }
+                tcpClient.Close();
                 tcpClient = null;
             }
             //--------------------------------------------------------------
@@ -151,9 +154,8 @@ namespace PortLib.Port.Tcp
             if (mTcpThread == null)
             {
                 mTcpThread = new Thread(new ParameterizedThreadStart(ThreadRunRead));
-                // A foreground thread keeps the process alive until the thread leaves its loop or
-                // is aborted.
-                mTcpThread.IsBackground = false;
+                // A background thread, so a link still open does not keep the process alive.
+                mTcpThread.IsBackground = true;
                 mTcpThread.Name = "TCP Reader";
                 mTcpThread.Priority = ThreadPriority.Highest;
             }
@@ -194,10 +196,7 @@ namespace PortLib.Port.Tcp
             }
             if (tcpClient != null)
             {
-                if (tcpClient.Connected)
-                {
-                    tcpClient.Close();
-                }
+                tcpClient.Close();
                 tcpClient = null;
             }
            	// DISCONNECTED is raised even when nothing was connected.
@@ -280,7 +279,7 @@ namespace PortLib.Port.Tcp
                     try
                     {
                         // Read returns 0 when the peer closes the connection. Connected may stay
-                        // true until a later call fails, so the loop can spin on 0-byte reads.
+                        // true until a later call fails, so a 0-byte read ends the loop.
                         int n = mManager.stream.Read(r_buf, 0,r_buf.Length);
 
                         if (n > 0)
@@ -288,6 +287,11 @@ namespace PortLib.Port.Tcp
                             byte[] data = new byte[n];
                             Array.Copy(r_buf, data, n);
                             mManager.mStream?.OnReceive(data);
+                        }
+                        else
+                        {
+                            mManager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_DISCONNECTED, null, "断开连接");
+                            break;
                         }
                     }
                     catch (ObjectDisposedException e)

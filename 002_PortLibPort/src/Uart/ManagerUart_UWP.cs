@@ -170,10 +170,11 @@ namespace PortLib.Port.Uart
                     sport.ReadTimeout = 200;
                     sport.Handshake = Handshake.None;
 
-                    // Handlers are added each time Connect runs, while Disconnect removes them
-                    // only when the port is open. A failed Open or a repeated Connect can
-                    // therefore leave several copies subscribed, and each received chunk is then
-                    // delivered more than once.
+                    // Any copies left by a failed Open or a dropped port are removed first, so
+                    // each handler is subscribed once.
+                    sport.ErrorReceived -= new SerialErrorReceivedEventHandler(sport_ErrorRecived);
+                    sport.PinChanged -= new SerialPinChangedEventHandler(sport_PinChanged);
+                    sport.DataReceived -= new SerialDataReceivedEventHandler(sport_DataReceived);
                     sport.ErrorReceived += new SerialErrorReceivedEventHandler(sport_ErrorRecived);
                     sport.PinChanged += new SerialPinChangedEventHandler(sport_PinChanged);
                     sport.DataReceived += new SerialDataReceivedEventHandler(sport_DataReceived);
@@ -255,15 +256,24 @@ namespace PortLib.Port.Uart
         void sport_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             SerialPort sp = (SerialPort)sender;
-            int k = sp.BytesToRead;
-            if (mStream != null)
+            try
             {
-                if (k > 0)
+                int k = sp.BytesToRead;
+                if (mStream != null)
                 {
-                    byte[] data = new byte[k];
-                    sp.Read(data, 0, k);
-                    mStream.OnReceive(data);
+                    if (k > 0)
+                    {
+                        byte[] data = new byte[k];
+                        // Read may return fewer bytes than counted; only those are handed on.
+                        Array.Resize(ref data, sp.Read(data, 0, k));
+                        mStream.OnReceive(data);
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                // The port was closed during the event.
+                mEvent?.OnPortEvent(EPortType.PORT_TYPE_UART, PortEvenType.PORT_EVENT_ERROR, ex, ex.Message);
             }
         }
         /// <summary>
@@ -304,7 +314,7 @@ namespace PortLib.Port.Uart
             {
                 lock (sport)
                 {
-                    return sport.BytesToRead;
+                    return sport.IsOpen ? sport.BytesToRead : 0;
                 }
             }
             lock (this)

@@ -79,14 +79,17 @@ namespace PortLib.Port.Uart
             return manager;
         }
         /// <summary>
-        /// Only the index reaches the manager, through SetSelect. The baud rate is just stored here
-        /// and is not passed to the manager's Config.
+        /// The index picks a port from the manager's device list, and that port's name goes with
+        /// the baud rate to the manager's Config, which the next Connect opens.
         /// </summary>
         public void Config(int index, int baudrate)
         {
             mPort = index;
             mBaudrate = baudrate;
             manager.SetSelect(mPort);
+            string[] devices = manager.GetDevices();
+            if (devices != null && mPort >= 0 && mPort < devices.Length)
+                manager.Config(devices[mPort], mBaudrate, 0);
         }
         /// <summary>
         /// The stream is given to the manager after Connect, so data arriving while the port opens

@@ -57,8 +57,8 @@ namespace PortLib.Port.Udp
         }
 
         /// <summary>
-        /// Static so the thread gets its owner through the Start argument. Any socket error,
-        /// including the one raised when Disconnect closes the socket, ends the loop.
+        /// Static so the thread gets its owner through the Start argument. Any socket error but a
+        /// reset, including the one raised when Disconnect closes the socket, ends the loop.
         /// </summary>
         private static void RunReadPolling(object obj)
         {
@@ -68,7 +68,7 @@ namespace PortLib.Port.Udp
             EndPoint ep2 = ep;
             try
             {
-                // While mUdpSocket is null this loop spins without sleeping.
+                // Once Disconnect has dropped the socket the loop ends.
                 while (Thread.CurrentThread.IsAlive)
                 {
                     if (who.mUdpSocket != null)
@@ -88,10 +88,19 @@ namespace PortLib.Port.Udp
                                 Thread.Sleep(1);
                             }
                         }
+                        catch (SocketException e) when (e.SocketErrorCode == SocketError.ConnectionReset)
+                        {
+                            // A datagram sent to a peer with no listener comes back as a reset;
+                            // the socket stays usable.
+                        }
                         catch (Exception)
                         {
                             break;
                         }
+                    }
+                    else
+                    {
+                        break;
                     }
                 }
             }
@@ -188,6 +197,7 @@ namespace PortLib.Port.Udp
                 mUdpReadThread = new Thread(RunReadPolling)
                 {
                     Name = "UDP Reader",
+                    IsBackground = true,
                     Priority = ThreadPriority.Highest
                 };
             }
