@@ -3,6 +3,7 @@ using System.IO;
 using CommLib.bytes;
 using CommLib.xml;
 using WpfDspMan.Datas;
+using WpfDspMan.Types;
 using Xunit;
 
 namespace DspMan.Tests
@@ -82,6 +83,11 @@ namespace DspMan.Tests
             Assert.Equal(25, tab.l2_peq[0, 7, 1].Fc);
             Assert.Equal(-45f, tab.lx10_peak[7].Thrd);
             Assert.Equal(0.707f, tab.lx7_high_enhance.Q);
+            Assert.Equal("输入通道4", tab.lx3_out_mode[3].GetMakeName(1));
+
+            // A device message for output 3's limiter lands in its own slot.
+            tab.Parser(new FunIndex.CommAmRcvStr { Index = (uint)EFuncId.LX10_PEAK + 2, AMData = new[] { BitConverter.SingleToUInt32Bits(-12f), 150u } });
+            Assert.Equal((-12f, 150u), (tab.lx10_peak[2].Thrd, tab.lx10_peak[2].Release));
         }
 
         [Fact]
@@ -99,6 +105,8 @@ namespace DspMan.Tests
 
             tab.SetProductId(0x04112020);
             Assert.Equal(8, tab.InCh);
+            tab.SetProductId(0x04041F20);
+            Assert.Equal(31, tab.OutEq);
             Assert.Equal(8, tab.OutCh);
             Assert.Equal(31, tab.InEq);
         }

@@ -113,6 +113,9 @@ namespace DspMan.Tests
             sent.FromArray(cmd, 0);
             Assert.Equal(FunIndex.PL_FUN_AM_SYNC, sent.FunIndex);
             Assert.Equal(3, sent.GetTot());
+            var whole = new DataPackage();
+            whole.FromArray(cmd);
+            Assert.Equal((0, 3), (whole.GetCur(), whole.GetTot()));
 
             // The device echoes total and index with a non-empty payload.
             _pipe.PipeIn(Frame(FunIndex.PL_FUN_AM_SYNC, new byte[] { 1, 0, 0, 0 }, 0, 3));

@@ -233,8 +233,8 @@ namespace WpfDspMan.Datas
             _dataLen = bs.Get(_dataLen);
             // The wire length counts 4-byte words; it is stored here as a byte count.
             _dataLen = (ushort)(_dataLen*4);
-            _pakCur = bs.Get(_pakCur);
             _pakTot = bs.Get(_pakTot);
+            _pakCur = bs.Get(_pakCur);
             for (int i = 0; i < (int) _dataLen; i++)
             {
                 var v = bs.Get((byte) 0);
@@ -332,8 +332,8 @@ namespace WpfDspMan.Datas
             _dataLen = (ushort)(_dataLen*4);
             pos += 2; // 注意不要加4非2
 
-            // Unlike FromStream, this reads the total before the current index, matching
-            // ToStream's write order.
+            // As in FromStream, the total comes before the current index, matching ToStream's
+            // write order.
             _pakTot = ByteHelper.ArrayGetU16(array, pos);
             pos += 2; // 注意不要加4非2
 

@@ -485,7 +485,7 @@ namespace WpfDspMan.Datas {
 			var bs = new ByteStream();
 
 			bs.Put( LoadIndex );
-			bs.Put( MakeFunId( 0, EFuncId.LX11_RMS ) );
+			bs.Put( MakeFunId( 0, EFuncId.LK1_INP_GAIN ) );
 
 			gains.OnStream( bs, true );
 			return bs.Get4ByteData();
@@ -499,7 +499,7 @@ namespace WpfDspMan.Datas {
 			var bs = new ByteStream();
 
 			bs.Put( LoadIndex );
-			bs.Put( MakeFunId( 0, EFuncId.LX11_RMS ) );
+			bs.Put( MakeFunId( 0, EFuncId.LK1_INP_GAIN ) );
 
 			gains.OnStream( bs, true );
 			return bs.Get4ByteData();
@@ -511,7 +511,7 @@ namespace WpfDspMan.Datas {
 			var bs = new ByteStream();
 
 			bs.Put( LoadIndex );
-			bs.Put( MakeFunId( 0, EFuncId.LX11_RMS ) );
+			bs.Put( MakeFunId( 0, EFuncId.LK1_INP_GAIN ) );
 
 			gains.OnStream( bs, true );
 			return bs.Get4ByteData();

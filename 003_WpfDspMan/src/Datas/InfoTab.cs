@@ -112,6 +112,8 @@ namespace WpfDspMan.Datas
         #region INIT
         public InfoTab()
         {
+            for (int k = 0; k < MAX_CHANNEL; k++)
+                lx3_out_mode[k]._chn = (byte)k;
         }
         #endregion
 
@@ -937,8 +939,8 @@ namespace WpfDspMan.Datas
                 lx9_low_enhance.OnStream(s, false);
                 return;
             }
-            // This test only matches the first index of the peak block, so i is 0 there.
-            if (IsLimit(am.Index, EFuncId.LX10_PEAK))
+            // The peak block holds one slot per output channel.
+            if (IsLimit(am.Index, EFuncId.LX10_PEAK, 8))
             {
                 uint i = am.Index - 0x139;
                 lx10_peak[i].OnStream(s, false);
@@ -1050,11 +1052,10 @@ namespace WpfDspMan.Datas
             // channel byte is compared whole, so a set bit 7 there fails the range check.
             inp &= (0x7F);
             if (inp > MAX_CHANNEL) return;
-            // EQ counts up to 32 pass here, one more than MAX_EQ_FREQ; the arrays hold 31 bands
-            // per channel.
-            if (inp_eq > 32) return;
+            // EQ counts up to MAX_EQ_FREQ pass here, the 31 bands the arrays hold per channel.
+            if (inp_eq > MAX_EQ_FREQ) return;
             if (outp > MAX_CHANNEL) return;
-            if (outp_eq > 32) return;
+            if (outp_eq > MAX_EQ_FREQ) return;
             InCh = inp;
             OutCh = outp;
             InEq = inp_eq;

@@ -7,7 +7,7 @@ namespace WpfDspMan.Dialogs
     public partial class DlgMsgBox : Window
     {
         /// <summary>
-        /// Single shared instance; stays non-null from first ShowBox until OK closes it, so
+        /// Single shared instance; stays non-null from first ShowBox until the box closes, so
         /// repeated calls only update the text.
         /// </summary>
         private static DlgMsgBox _dlg = null;
@@ -34,7 +34,7 @@ namespace WpfDspMan.Dialogs
                     _dlg = new DlgMsgBox();
                 }
                 _dlg.SetParam(title, message);
-                if (!_dlg.IsActive)
+                if (!_dlg.IsVisible)
                 {
                     // Modal and blocking inside the dispatcher callback until closed.
                     _dlg.ShowDialog();
@@ -42,6 +42,13 @@ namespace WpfDspMan.Dialogs
             }));
         }
 
+
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
+            // Closed by OK or by the title bar alike, so the next call builds a new box.
+            _dlg = null;
+        }
 
         private void ButtonOk_Click(object sender, RoutedEventArgs e)
         {

@@ -33,9 +33,9 @@ namespace WpfDspMan.Types
 
         public void OnDataCheck()
         {
-            // Values above 3 are clamped to 3. Negative values and the value 28 noted above are
-            // not changed by this check.
-            if (Mode > 3)
+            // Values above 3 are clamped to 3, except the switch value 28 noted above. Negative
+            // values are not changed by this check.
+            if (Mode > 3 && Mode != 28)
             {
                 Mode = 3;
             }

@@ -27,9 +27,10 @@ namespace WpfDspMan.Types
         public uint Speaker;
 
         /// <summary>
-        /// Used only in the input-channel label and in ToString. It is never streamed.
+        /// Used only in the input-channel label and in ToString. InfoTab sets it to the slot's
+        /// index; it is never streamed.
         /// </summary>
-        private byte _chn;//逻辑通道，从0开始，仅供显示使用(主控可能进行调整)
+        internal byte _chn;//逻辑通道，从0开始，仅供显示使用(主控可能进行调整)
         public void OnReadWrite(ByteFile b)
         {
             Site = b & Site;

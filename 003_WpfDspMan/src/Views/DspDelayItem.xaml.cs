@@ -356,8 +356,8 @@ namespace WpfDspMan.Views
             double wTotal = (r.Width - wIncrease * 2);
             double hh = hTotal / Count;
             double ww = wTotal / Count;
-            // Anchor defaults to the tile centre. The site and side cases below move it to an
-            // edge.
+            // Anchor defaults to the tile centre. The site and side cases below keep it on the
+            // centre of the new place, or move it to an edge.
             _local.Y = Y + Height / 2.0;
             _local.X = X + Width / 2.0;
 
@@ -368,11 +368,13 @@ namespace WpfDspMan.Views
                     // For example, Index 2 of 2 with Height 60 gives Y = r.Y + 60 + 90 + 15.
                     Y = r.Y + hIncrease;
                     Y += hh * cc + (hh - Height) / 2;
+                    _local.Y = Y + Height / 2.0;
                     break;
                 case ESite.SITE_R:
                     // Rear tiles use the lower half, ending hIncrease above the bottom.
                     Y = r.Bottom - hTotal - hIncrease;
                     Y += hh * cc + (hh - Height) / 2;
+                    _local.Y = Y + Height / 2.0;
                     break;
                 case ESite.SITE_C:
                     // Centre tiles sit 2 px below the top edge and are spread across the width in
@@ -380,6 +382,7 @@ namespace WpfDspMan.Views
                     Y = r.Y + 2;
                     X = r.X + wIncrease;
                     X += ww * cc + (ww - Width) / 2;
+                    _local.X = X + Width / 2.0;
                     _local.Y = Y + Height - R / 2.0;
                     break;
                 case ESite.SITE_SW:
@@ -388,6 +391,7 @@ namespace WpfDspMan.Views
                     Y = r.Bottom - 2 - Height;
                     X = r.X + wIncrease;
                     X += ww * cc + (ww - Width) / 2;
+                    _local.X = X + Width / 2.0;
                     _local.Y = Y + R / 2.0;
                     break;
             }
@@ -415,6 +419,7 @@ namespace WpfDspMan.Views
                     X = r.X + wIncrease;
                     ww = wTotal / Count;
                     X += ww * cc + (ww - Width) / 2;
+                    _local.X = X + Width / 2.0;
                     break;
             }
 

@@ -449,6 +449,7 @@ namespace WpfDspMan.Views
                     SliderGain.IsEnable = false;
                     ButtonChannel.IsEnabled = false;
                     ButtonPhase.IsEnabled = false;
+                    ButtonSpeaker.IsEnabled = true;
                     ButtonLink.IsEnabled = false;
                     ButtonMute.IsEnabled = false;
                     EditGain.IsEnabled = false;

@@ -147,6 +147,8 @@ namespace WpfDspMan.Views
 
 
             }
+            // With no table nothing was loaded, and later edits still send.
+            _notChange = false;
         }
 
         /// <summary>

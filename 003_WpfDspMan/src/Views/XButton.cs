@@ -531,7 +531,7 @@ namespace WpfDspMan.Views
             // absolute URI string is accepted.
             if (_bitmapImage == null)
             {
-                if (ImageSrc.Length > 0)
+                if (!string.IsNullOrEmpty(ImageSrc))
                 {
                     try
                     {

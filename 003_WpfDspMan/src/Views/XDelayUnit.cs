@@ -192,8 +192,8 @@ namespace WpfDspMan.Views
 					}
 					return;
 				case ESite.SITE_SW:
-					// Measured from the rect height only, without r.Y.
-					Y = r.Height - XSPACE;
+					// Measured from the rect's bottom, like the rear row.
+					Y = r.Y + r.Height - XSPACE;
 					X = r.X + XSPACE + rw / 2;
 					if (_count > 0)
 					{

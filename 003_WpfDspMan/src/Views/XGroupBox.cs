@@ -55,9 +55,7 @@ namespace WpfDspMan.Views
 
 		public Brush BrushBoard
 		{
-			// The value is cast to SolidColorBrush, so assigning any other Brush type makes this
-			// getter throw InvalidCastException.
-			get { return (SolidColorBrush)GetValue(BrushBoardProperty); }
+			get { return (Brush)GetValue(BrushBoardProperty); }
 			set { SetValue(BrushBoardProperty, value); }
 		}
 

@@ -31,6 +31,9 @@ namespace WpfDspMan.Views
 		{
 			// A zero height gives nothing to size from, so the constraint is returned as is.
 			if (constraint.Height <= 0) return constraint;
+			// An unbounded height (a stack or scroll panel) gives no size to fit, so the label
+			// measures as a plain label.
+			if (double.IsInfinity(constraint.Height)) return base.MeasureOverride(constraint);
 
 			if (IsAutoSize)
 			{

@@ -117,6 +117,8 @@ namespace WpfDspMan.Views
 			var typeface = new Typeface(FontFamily, FontStyle, FontWeight, FontStretch);
 			double rw = ActualWidth / Cols;
 			double rh = ActualHeight / Rows;
+			// A control with no height yet has no cells to draw, and no font size to draw with.
+			if (rh <= 0) return;
 			var rect = new Rect(0, 0, rw, rh);
 			// The cap of a third of the cell height comes after the minimum of 3, so it wins. With
 			// rh 6 the font is 2.

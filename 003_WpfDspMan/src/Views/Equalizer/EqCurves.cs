@@ -23,8 +23,8 @@ namespace WpfDspMan.Views.Equalizer{
 
       Point p0 = new Point(x0,y0);
       //----------------------------------------------------------
+      // The figure starts at p0, so the segment holds only control, control, end triples.
       pbs.Points.Clear();
-      pbs.Points.Add(p0);
 
       // When hidden, returns before drawing anything, though the list is left unsorted.
       if( Visible == false ) return;
@@ -75,8 +75,8 @@ namespace WpfDspMan.Views.Equalizer{
 
       Point p0 = new Point(x0,y0);
       //----------------------------------------------------------
+      // The figure starts at p0, so the segment holds only control, control, end triples.
       pbs.Points.Clear();
-      pbs.Points.Add(p0);
 
       //----------------------------------------------------------
       l.Sort((a,b) => a.X.CompareTo(b.X));

@@ -17,7 +17,7 @@ namespace WpfDspMan.Views.Equalizer
     //--------------------------------------
     public static double XYToFreq(double p,double w)
     {
-      return Math.Pow(10,p/w);
+      return 10 * Math.Pow(10,p/w);
     }
     //--------------------------------------
     public double marginLeft = 5;

@@ -1081,9 +1081,8 @@ namespace WpfDspMan.Views.Equalizer
                 {
                     if (item.IsSelect)
                     {
-                        // The cast truncates, so a small Fc can stop moving. For example, 9 × 1.1
-                        // = 9.9 becomes 9 again.
-                        peq[item.EqIndex].Fc = (ushort)(peq[item.EqIndex].Fc * 0.9f);
+                        // Each step keeps Fc inside MIN_FREQ..MAX_FREQ, as a drag does.
+                        peq[item.EqIndex].Fc = (ushort)Math.Clamp(peq[item.EqIndex].Fc * 0.9f, MIN_FREQ, MAX_FREQ);
 
                         OnResized();
                         this.InvalidateVisual();
@@ -1096,7 +1095,7 @@ namespace WpfDspMan.Views.Equalizer
                 {
                     if (item.IsSelect)
                     {
-                        peq[item.EqIndex].Fc = (ushort)(peq[item.EqIndex].Fc * 1.1f);
+                        peq[item.EqIndex].Fc = (ushort)Math.Clamp(peq[item.EqIndex].Fc * 1.1f, MIN_FREQ, MAX_FREQ);
 
                         OnResized();
                         this.InvalidateVisual();
@@ -1271,9 +1270,9 @@ namespace WpfDspMan.Views.Equalizer
 
                     double halfW = ItemSize / 2;
                     double halfH = ItemSize / 2;
-                    hp.X = FromFreq2X(MAX_FREQ) - halfW;
+                    hp.X = FromFreq2X(MIN_FREQ) - halfW;
                     hp.Y = FromGain2Y(3) - halfH;
-                    lp.X = FromFreq2X(MIN_FREQ) - halfW;
+                    lp.X = FromFreq2X(MAX_FREQ) - halfW;
                     lp.Y = FromGain2Y(-3) - halfH;
 
                     // The order matters: _hlpItems[0] is the "L" item and _hlpItems[1] is the "H"
@@ -1282,16 +1281,16 @@ namespace WpfDspMan.Views.Equalizer
                     _hlpItems.Add(lp);
                     _hlpItems.Add(hp);
 
-                    // Default filters are wide open: slot 0 at MAX_FREQ and slot 1 at MIN_FREQ,
-                    // both with slope 0.
+                    // Default filters are wide open: the high-pass slot 0 at MIN_FREQ and the
+                    // low-pass slot 1 at MAX_FREQ, as LoadConfig fills them, both with slope 0.
                     Phl[] phl = new Phl[2];
-                    phl[0].Type   = 1;
+                    phl[0].Type   = 0;
                     phl[0].Bypass = 0;
-                    phl[0].Fc     = MAX_FREQ;
+                    phl[0].Fc     = MIN_FREQ;
                     phl[0].Slope  = 0;
-                    phl[1].Type   = 0;
+                    phl[1].Type   = 1;
                     phl[1].Bypass = 0;
-                    phl[1].Fc     = MIN_FREQ;
+                    phl[1].Fc     = MAX_FREQ;
                     phl[1].Slope  = 0;
                     _phl = phl;
                 }

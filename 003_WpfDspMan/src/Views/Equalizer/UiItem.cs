@@ -155,7 +155,7 @@ namespace WpfDspMan.Views.Equalizer
 
             // Text height follows the box, for example H = 50 gives a 25-unit font.
             double fontSize = H / (double)2;
-            var text = Title;
+            var text = Title ?? "";
             // SelTitle replaces Title only while IsSelect is set and SelTitle has text.
             if (IsSelect && !string.IsNullOrEmpty(SelTitle))
             {
