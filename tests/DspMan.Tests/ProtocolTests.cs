@@ -32,7 +32,13 @@ namespace DspMan.Tests
             var cmd = new DspCmd(tab);
             cmd.CmdSetGain(0, 3, -6.5f, true, false);
             cmd.CmdSetEq(0, 1, 4, 1250, 3.5f, 2.0f, 1, 0);
-            tab.l6_delay[2].Time = 120;
+            cmd.CmdSetDelay(2, 120, 0);
+            cmd.CmdSetHpf(0, 1, 150, 5, 0);
+            cmd.CmdSetInSel(2);
+            cmd.CmdSetHlMode(1);
+            cmd.CmdSetOutMode(4, 0, 1, 2, 3);
+            cmd.CmdSetMainGainOut(-7f, 1, 0);
+            cmd.CmdSetNoiseGate(0, -70f);
             cmd.CmdSetKaraokeEcho(42);
             return tab;
         }
@@ -45,6 +51,10 @@ namespace DspMan.Tests
             Assert.Equal(3.5f, tab.l2_peq[0, 1, 4].Gain);
             Assert.Equal(2.0f, tab.l2_peq[0, 1, 4].Q);
             Assert.Equal(120, tab.l6_delay[2].Time);
+            Assert.Equal((150u, (byte)5), (tab.l3_hpf[0, 1].Fc, tab.l3_hpf[0, 1].Type));
+            Assert.Equal((2u, 1u), (tab.lx1_inp_src.Mode, tab.lx2_inp_mix.Mode));
+            Assert.Equal((1u, 2u, 3u), (tab.lx3_out_mode[4].Site, tab.lx3_out_mode[4].Side, tab.lx3_out_mode[4].Speaker));
+            Assert.Equal((-7f, -70f), (tab.lx5_main_out_gain.Gain, tab.lx6_noise_gate.NoiseGate));
             Assert.Equal(42, tab.lk4_echo.Echo);
         }
 

@@ -152,9 +152,10 @@ namespace WpfDspMan.Comm {
 		{
             double[] Hz = new double[pixel];
 			
+			// Phases add up from 0 degrees, so a flat response shows 0.
 			for(int i=0; i< pixel; ++i)
 			{
-                Hz[i] = 1.0f;
+                Hz[i] = 0.0f;
 			}
 			PeqPhaseCurve(peq, ref Hz, pixel );
 			HlpPhaseCurve(hlp, ref Hz, pixel );

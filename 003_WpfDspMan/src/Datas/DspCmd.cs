@@ -199,7 +199,7 @@ namespace WpfDspMan.Datas {
 
 			// io and ch are not wrapped here, so values outside the table bounds throw
 			// IndexOutOfRangeException.
-			var hpf = hpfs[ io, ch ];
+			ref var hpf = ref hpfs[ io, ch ];
 			hpf.Fc = fc;
 			hpf.Type = type;
 			hpf.Bypass = bypass;
@@ -251,7 +251,7 @@ namespace WpfDspMan.Datas {
 			bs.Put( MakeFunId( 0, EFuncId.L6_DELAY, ch ) );
 
 			// The channel index is used unwrapped. An out-of-range value throws.
-			var dly = dlys[ ch ];
+			ref var dly = ref dlys[ ch ];
 			dly.Time = time;
 			dly.Bypass = bypass;
 			dly.OnStream( bs, true );
@@ -259,7 +259,7 @@ namespace WpfDspMan.Datas {
 		}
 
 		public byte[] CmdSetInSel( uint mode ) {
-			var inSel = Tab.lx1_inp_src;
+			ref var inSel = ref Tab.lx1_inp_src;
 
 			var bs = new ByteStream();
 
@@ -287,7 +287,7 @@ namespace WpfDspMan.Datas {
 		}
 
 		public byte[] CmdSetHlMode( uint mode ) {
-			var hlMode = Tab.lx2_inp_mix;
+			ref var hlMode = ref Tab.lx2_inp_mix;
 
 			var bs = new ByteStream();
 
@@ -325,7 +325,7 @@ namespace WpfDspMan.Datas {
 			bs.Put( MakeFunId( 0, EFuncId.LX3_OUT_MODE, ch ) );
 
 			// Only site, side and speaker are written from the arguments.
-			var out3 = outMode[ ch ];
+			ref var out3 = ref outMode[ ch ];
 			out3.Site = site;
 			out3.Side = side;
 			out3.Speaker = speaker;
@@ -334,7 +334,7 @@ namespace WpfDspMan.Datas {
 		}
 
 		public byte[] CmdSetMainGainIn( float gain, byte mute, byte phase ) {
-			var mgin = Tab.lx4_main_in_gain;
+			ref var mgin = ref Tab.lx4_main_in_gain;
 
 			var bs = new ByteStream();
 
@@ -349,7 +349,7 @@ namespace WpfDspMan.Datas {
 			return bs.Get4ByteData();
 		}
 		public byte[] CmdSetMainGainOut( float gain, byte mute, byte phase ) {
-			var mgot = Tab.lx5_main_out_gain;
+			ref var mgot = ref Tab.lx5_main_out_gain;
 
 			var bs = new ByteStream();
 
@@ -365,7 +365,7 @@ namespace WpfDspMan.Datas {
 		}
 
 		public byte[] CmdSetNoiseGate( ushort io, float gain ) {
-			var noise = Tab.lx6_noise_gate;
+			ref var noise = ref Tab.lx6_noise_gate;
 
 			var bs = new ByteStream();
 

@@ -1096,7 +1096,9 @@ namespace WpfDspMan.Datas
                         }
                         else
                         {
+                            // Out of retries: the command is given up, not resent again.
                             _retryTimes = 0;
+                            lastSendData = null;
                         }
                     }
                 }
@@ -1193,8 +1195,12 @@ namespace WpfDspMan.Datas
                     _threadRunning = false;
                 }
 
+                // Joined, so the loop no longer runs when the port and pipes are released below.
                 if (_thread.IsAlive)
+                {
                     _thread.Interrupt();
+                    _thread.Join();
+                }
                 _thread = null;
             }
 

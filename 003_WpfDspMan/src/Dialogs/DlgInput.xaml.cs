@@ -50,6 +50,8 @@ namespace WpfDspMan.Dialogs
             // Seeds InputText so a caller reading it sees the original value until a button is
             // pressed.
             InputText           = input;
+            // EndInit selected the box while it was still empty, so the value is selected here.
+            TextInput.SelectAll();
         }
 
         private void button_ok_Click(object sender, RoutedEventArgs e)

@@ -7,6 +7,7 @@ using WpfDspMan.Datas;
 using System;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace WpfDspMan.Dialogs
 {
@@ -57,11 +58,11 @@ namespace WpfDspMan.Dialogs
 
 
         // 更新
-        private void ButtonRun_Click(object sender, RoutedEventArgs e)
+        private async void ButtonRun_Click(object sender, RoutedEventArgs e)
         {
             DspManager manager = App.GetManager();
             var pm = manager.GetPortManager();
-            var hid = (ManagerUsbHid)pm.GetUsbManager();
+            var hid = pm.GetUsbManager() as ManagerUsbHid;
 
             string file = EditPath.Text;
             string tip = (string)FindResource("Tip");
@@ -109,7 +110,9 @@ namespace WpfDspMan.Dialogs
             }
 
             // 无设备
-            if (hid != null && hid.GetDevices() != null)
+            if (hid == null)
+                return;
+            if (hid.GetDevices() != null)
             {
                 if (hid.GetDevices().Length == 0)
                 {
@@ -133,9 +136,9 @@ namespace WpfDspMan.Dialogs
             LabelState.Content = state;
             ButtonPath.IsEnabled = false;
             ButtonRun.IsEnabled = false;
-            // This sleep blocks the UI thread so the upgrade command can go out before the port is
-            // dropped.
-            Thread.Sleep(1000); // 给指令发一下
+            // This wait lets the upgrade command go out before the port is dropped, while the
+            // window still draws the start state.
+            await Task.Delay(1000); // 给指令发一下
 
             // 下升级
             pm.IsBusy = true;
@@ -143,10 +146,10 @@ namespace WpfDspMan.Dialogs
             // before the update starts; the update event must be set before Update_Begin so no
             // progress is lost.
             hid.Disconnect();
-            Thread.Sleep(500);
+            await Task.Delay(500);
             ManagerUsbHid.SetAttach(1);
             hid.Scan(true);
-            Thread.Sleep(2000);
+            await Task.Delay(2000);
             hid.SetUpdateEvent(OnUpdateEvent);
             hid.Update_Begin(EditPath.Text);
 

@@ -284,12 +284,13 @@ namespace WpfDspMan.Views
             double devWidth = ActualWidth / Cols;
             double font = FontSize;
             Typeface typeface = new Typeface(FontFamily, FontStyle, FontWeight, FontStretch);
-            // Writing Pad goes through the dependency property. The zero therefore stays after the
-            // control grows again, and another render is queued.
-            if (devWidth < Pad*2) Pad = 0;
-            if (devHeight < Pad*2) Pad = 0;
-            double vw = devWidth - Pad * 2;
-            double vh = devHeight - Pad * 2;
+            // A local copy drops the padding for this render only, so cells regain it when the
+            // control grows again.
+            double pad = Pad;
+            if (devWidth < pad*2) pad = 0;
+            if (devHeight < pad*2) pad = 0;
+            double vw = devWidth - pad * 2;
+            double vh = devHeight - pad * 2;
             // Text is kept to a third of the inner cell height, with 2 as the floor. For example,
             // vh 30 allows at most 10.
             if (font > vh / 3) font = vh / 3;
@@ -307,9 +308,9 @@ namespace WpfDspMan.Views
                     double vy = vh - Thiness * 2;
                     if (vx < 0) vx = 1;
                     if (vy < 0) vy = 1;
-                    Rect box = new Rect(c *devWidth + Pad, r * devHeight + Pad, vw, vh);
+                    Rect box = new Rect(c *devWidth + pad, r * devHeight + pad, vw, vh);
                     Rect tabl= new Rect(c * devWidth, r * devHeight, devWidth, devHeight);
-                    Rect inbox = new Rect(c * devWidth + Pad + Thiness, r * devHeight + Pad + Thiness, vx, vy);
+                    Rect inbox = new Rect(c * devWidth + pad + Thiness, r * devHeight + pad + Thiness, vx, vy);
                     
                     Pen fc;
                     Brush tb, fb;

@@ -476,15 +476,17 @@ namespace WpfDspMan.Views
             }
             ReleaseMouseCapture();
 
+            // Only a drag that started on the thumb writes back; a press elsewhere, or one that
+            // began outside the control, leaves the value as it is.
+            if (!_isMouseDown)
+                return;
             _isMouseDown = false;
             // Zeroing the timestamp means the first move of the next drag is measured against zero
             // rather than against the last update.
             _oldTime = 0;
 
-            // Mouse up always writes the released position back with _isChanged set. The final
-            // position is applied even when the last move was held back by Limit. After a press
-            // outside the thumb, _posXy still holds the current position, so the value stays as it
-            // was.
+            // Mouse up writes the released position back with _isChanged set. The final position
+            // is applied even when the last move was held back by Limit.
             _isChanged = true;
             if (Orientation == Orientation.Vertical)
             {

@@ -1180,7 +1180,7 @@ namespace WpfDspMan.Views.Equalizer
 
             for (int i = 0; i < peqCount; i++)
             {
-                double x = TableLeft + LOG_MIN * OffsetX + step * i;
+                double x = TableLeft + LOG_MIN * OffsetX + step * (i + 1);
                 double y = TableTop + height;
 
                 // 十进制
