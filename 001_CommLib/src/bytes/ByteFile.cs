@@ -170,7 +170,7 @@ namespace CommLib.bytes
                 {
                     try
                     {
-                        _fio = new FileStream(_filePath, FileMode.Open);
+                        _fio = new FileStream(_filePath, FileMode.Open, FileAccess.Read);
                     }
                     catch (FileNotFoundException)
                     {

@@ -42,7 +42,7 @@ namespace CommLib.xml
                 }
                 else
                 {
-                    _fs = new FileStream(_path, FileMode.Open);
+                    _fs = new FileStream(_path, FileMode.Open, FileAccess.Read);
                     _buffer = new Byte[_fs.Length];
                     // The whole file is read into memory in one call, so the cast to Int32 limits
                     // the file size.
