@@ -149,35 +149,30 @@ namespace CommLib.comm
 			SetupItem t = new SetupItem(key, 0xFFFFFFFF);
 			this.dirty = true;
 			t.key = key;
-			if ((object)n is bool)
+			if (n is bool b)
 			{
-				bool? v = (object)n as bool?;
 				t.ValueType = EValueType.VALUE_TYPE_BOOL;
-				t.boolValue = v.Value;
+				t.boolValue = b;
 			}
-			else if ((object)n is int)
+			else if (n is int i)
 			{
-				Int32? v = (object)n as Int32?;
 				t.ValueType = EValueType.VALUE_TYPE_INT;
-				t.intValue = v.Value;
+				t.intValue = i;
 			}
-			else if ((object)n is float)
+			else if (n is float f)
 			{
-				Single? v = (object)n as Single?;
 				t.ValueType = EValueType.VALUE_TYPE_FLOAT;
-				t.floatValue = v.Value;
+				t.floatValue = f;
 			}
-			else if ((object)n is string)
+			else if (n is string text)
 			{
-				string v = (object)n as string;
 				t.ValueType = EValueType.VALUE_TYPE_STRING;
-				t.strValue = v;
+				t.strValue = text;
 			}
-			else if ((object)n is List<SetupItem>)
+			else if (n is List<SetupItem> items)
 			{
-				List<SetupItem> v = (object)n as List<SetupItem>;
 				t.ValueType = EValueType.VALUE_TYPE_LIST;
-				t.listValue = v;
+				t.listValue = items;
 			}
 			else
 			{
@@ -227,7 +222,7 @@ namespace CommLib.comm
 
 		public static T Get<T>(string key, T n)
 		{
-			return ((T)(object)Preferences.GetInstance()._get<T>(key, n));
+			return Preferences.GetInstance()._get<T>(key, n);
 		}
 
 		public static T RW<T>(String key, T n, bool write)
@@ -484,7 +479,7 @@ namespace CommLib.comm
 		/// Paths are built as root, then each pushed name, then the key, joined by dots, for
 		/// example "root.net.port".
 		/// </summary>
-		const String SPLITE_CHAR = ".";
+		const String SPLIT_CHAR = ".";
 		bool _write;
 		String _rootName;
 		List<String> _stackName = new List<string>();
@@ -514,7 +509,7 @@ namespace CommLib.comm
 			ret.Append(_rootName);
 			foreach (String name in this._stackName)
 			{
-				ret.Append(SPLITE_CHAR);
+				ret.Append(SPLIT_CHAR);
 				ret.Append(name);
 			}
 			return ret.ToString();
@@ -546,32 +541,32 @@ namespace CommLib.comm
 		{
 			if (this._write)
 			{
-                ISettingEvent isetting = (object)n as ISettingEvent;
+                ISettingEvent isetting = n as ISettingEvent;
 				if (isetting != null)
 				{
                     string saveroot = this._rootName;
-                    this._rootName = this._rootName + SPLITE_CHAR + key;
+                    this._rootName = this._rootName + SPLIT_CHAR + key;
                     isetting.OnSetupUpdate(this);
                     this._rootName = saveroot;
                 }
                 else
 				{
-					Preferences.Set<T>(this.getRootName() + SPLITE_CHAR + key, n);
+					Preferences.Set<T>(this.getRootName() + SPLIT_CHAR + key, n);
 				}
 			}
 			else
 			{
-                ISettingEvent isetting = (object)n as ISettingEvent;
+                ISettingEvent isetting = n as ISettingEvent;
                 if (isetting != null)
                 {
                     String saveroot = this._rootName;
-                    this._rootName = this._rootName + SPLITE_CHAR + key;
+                    this._rootName = this._rootName + SPLIT_CHAR + key;
                     isetting.OnSetupUpdate(this);
                     this._rootName = saveroot;
                 }
                 else
 				{
-					n = Preferences.Get<T>(this.getRootName() + SPLITE_CHAR + key, n);
+					n = Preferences.Get<T>(this.getRootName() + SPLIT_CHAR + key, n);
 				}
 			}
 			return n;
@@ -861,7 +856,7 @@ namespace CommLib.comm
             return n;
         }
 
-        public static int ParserDecimer(string s)
+        public static int ParserDecimal(string s)
         {
             int n = 0;
             try
