@@ -20,9 +20,9 @@ namespace CommLib.bytes
         private readonly int _streamType;
         private readonly bool _write;
         private string _filePath;
-        private MemoryStream _bio;
-        private FileStream _fio;
-        private Stream _xos;
+        private MemoryStream _byteStream;
+        private FileStream _fileStream;
+        private Stream _userStream;
 
         /// <summary>
         /// Opens the file at once. If opening fails, this throws an IOException, so no read or
@@ -44,7 +44,7 @@ namespace CommLib.bytes
         public ByteFile(byte[] data, int size, bool write)
         {
             _write = write;
-            _bio = new MemoryStream(data, 0, size, write);
+            _byteStream = new MemoryStream(data, 0, size, write);
             _streamType = STREAM_TYPE_BYTE;
         }
 
@@ -54,7 +54,7 @@ namespace CommLib.bytes
         public ByteFile(byte[] data)
         {
             _write = false;
-            _bio = new MemoryStream(data);
+            _byteStream = new MemoryStream(data);
             _streamType = STREAM_TYPE_BYTE;
         }
 
@@ -65,32 +65,32 @@ namespace CommLib.bytes
         public ByteFile(Stream stream, bool write)
         {
             _write = write;
-            _xos = stream;
+            _userStream = stream;
             _streamType = STREAM_TYPE_USER;
         }
 
         public void Dispose()
         {
             // The file is flushed before closing so buffered writes reach disk.
-            if (_fio != null)
+            if (_fileStream != null)
             {
-                _fio.Flush();
-                _fio.Close();
-                _fio = null;
+                _fileStream.Flush();
+                _fileStream.Close();
+                _fileStream = null;
             }
 
-            if (_bio != null)
+            if (_byteStream != null)
             {
-                _bio.Close();
-                _bio.Dispose();
-                _bio = null;
+                _byteStream.Close();
+                _byteStream.Dispose();
+                _byteStream = null;
             }
 
-            if (_xos != null)
+            if (_userStream != null)
             {
-                _xos.Close();
-                _xos.Dispose();
-                _xos = null;
+                _userStream.Close();
+                _userStream.Dispose();
+                _userStream = null;
             }
         }
 
@@ -102,23 +102,23 @@ namespace CommLib.bytes
         {
             //文件路径
             _filePath = null;
-            if (_fio != null)
+            if (_fileStream != null)
             {
-                _fio.Close();
-                _fio.Dispose();
-                _fio = null;
+                _fileStream.Close();
+                _fileStream.Dispose();
+                _fileStream = null;
             }
-            if (_bio != null)
+            if (_byteStream != null)
             {
-                _bio.Close();
-                _bio.Dispose();
-                _bio = null;
+                _byteStream.Close();
+                _byteStream.Dispose();
+                _byteStream = null;
             }
-            if (_xos != null)
+            if (_userStream != null)
             {
-                _xos.Close();
-                _xos.Dispose();
-                _xos = null;
+                _userStream.Close();
+                _userStream.Dispose();
+                _userStream = null;
             }
         }
 
@@ -147,14 +147,14 @@ namespace CommLib.bytes
             // constructor.
             if (_streamType != STREAM_TYPE_FILE)
                 return true;
-            if (_fio == null)
+            if (_fileStream == null)
             {
                 if (_write)
                 {
                     try
                     {
                         // Create truncates, so a shorter payload leaves no old tail bytes behind.
-                        _fio = new FileStream(_filePath, FileMode.Create);
+                        _fileStream = new FileStream(_filePath, FileMode.Create);
                     }
                     catch (IOException)
                     {
@@ -170,7 +170,7 @@ namespace CommLib.bytes
                 {
                     try
                     {
-                        _fio = new FileStream(_filePath, FileMode.Open, FileAccess.Read);
+                        _fileStream = new FileStream(_filePath, FileMode.Open, FileAccess.Read);
                     }
                     catch (FileNotFoundException)
                     {
@@ -184,16 +184,16 @@ namespace CommLib.bytes
                 }
             }
 
-            return _fio != null;
+            return _fileStream != null;
         }
 
         public void Close()
         {
-            if (_fio != null)
+            if (_fileStream != null)
             {
-                _fio.Flush();
-                _fio.Close();
-                _fio = null;
+                _fileStream.Flush();
+                _fileStream.Close();
+                _fileStream = null;
             }
         }
 
@@ -214,13 +214,13 @@ namespace CommLib.bytes
             switch (_streamType)
             {
                 case STREAM_TYPE_FILE:
-                    stream = _fio;
+                    stream = _fileStream;
                     break;
                 case STREAM_TYPE_BYTE:
-                    stream = _bio;
+                    stream = _byteStream;
                     break;
                 case STREAM_TYPE_USER:
-                    stream = _xos;
+                    stream = _userStream;
                     break;
                 default:
                     return null;
@@ -262,13 +262,13 @@ namespace CommLib.bytes
             switch (_streamType)
             {
                 case STREAM_TYPE_FILE:
-                    stream = _fio;
+                    stream = _fileStream;
                     break;
                 case STREAM_TYPE_BYTE:
-                    stream = _bio;
+                    stream = _byteStream;
                     break;
                 case STREAM_TYPE_USER:
-                    stream = _xos;
+                    stream = _userStream;
                     break;
                 default:
                     return obj;
@@ -522,7 +522,7 @@ namespace CommLib.bytes
             // Only buffer mode has a result. With a fixed-size buffer it returns all size bytes,
             // including any not yet written.
             if (_streamType == STREAM_TYPE_BYTE)
-                return _bio.ToArray();
+                return _byteStream.ToArray();
             return null;
         }
         

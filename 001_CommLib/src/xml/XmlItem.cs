@@ -391,8 +391,8 @@ namespace CommLib.xml
             _params.Clear();
         }
         /// <summary>
-        /// Output is built by repeated concatenation; names, values and comments are written as
-        /// they are, with no escaping of &lt;, &amp; or quotes.
+        /// Output is built by repeated concatenation; values and parameter values are escaped,
+        /// names and comments are written as they are.
         /// </summary>
         public String ToXml()
         {

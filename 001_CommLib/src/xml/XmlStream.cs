@@ -121,8 +121,8 @@ namespace CommLib.xml
             return _buffer[_pos + n];
         }
 
-        private static readonly byte[] ArrayCommL = { (byte)'!', (byte)'-', (byte)'-' };
-        private static readonly byte[] ArrayCommR = { (byte)'-', (byte)'-', (byte)'>' };
+        private static readonly byte[] CommentStart = { (byte)'!', (byte)'-', (byte)'-' };
+        private static readonly byte[] CommentEnd = { (byte)'-', (byte)'-', (byte)'>' };
 
         /// <summary>
         /// True only when every byte matches, since k counts the matches.
@@ -175,22 +175,22 @@ namespace CommLib.xml
             switch (c)
             {
                 case '<' :
-                    if (FindByte(ArrayCommL))
+                    if (FindByte(CommentStart))
                     {
                         // Skips the "!--" that FindByte only looked at.
                         GetChar();
                         GetChar();
                         GetChar();
-                        while (!FindByte(ArrayCommR) && !IsEnd())
+                        while (!FindByte(CommentEnd) && !IsEnd())
                         {
                             c = GetChar();
                             value += ((char)c).ToString();
                         }
 
-                        if (FindByte(ArrayCommR))
+                        if (FindByte(CommentEnd))
                         {
                             // Skips the "-->", so the next call starts right after the comment.
-                            for (int i = 0; i < ArrayCommR.Length; i++)
+                            for (int i = 0; i < CommentEnd.Length; i++)
                             {
                                 GetChar();
                             }
@@ -291,8 +291,7 @@ namespace CommLib.xml
                     break;
             }
 
-            var mType = new XmlWord(type, value) { Level = level };
-            return mType;
+            return new XmlWord(type, value) { Level = level };
 
         }
 
@@ -301,12 +300,7 @@ namespace CommLib.xml
         /// </summary>
         public void Put(String s)
         {
-            List<Byte> l = new List<Byte>();
-
-            byte [] a=System.Text.Encoding.UTF8.GetBytes(s);
-            l.AddRange(a);
-
-            Byte[] b = l.ToArray();
+            Byte[] b = System.Text.Encoding.UTF8.GetBytes(s);
             if (_isWrite)
             {
                 _fs?.Write(b, 0, b.Length);
