@@ -16,7 +16,7 @@ namespace PortLib.Port.Uart
         private const bool USE_UART_LOCK_UNLOCK = false;
 
 
-        private SerialPort sport;
+        private SerialPort serialPort;
 
         // 校准表，用于加密
         private static readonly int[] TabDolock = new int[256]; // placeholder
@@ -53,7 +53,7 @@ namespace PortLib.Port.Uart
         //=======================================================================
         public ManagerUart_UWP(object context) : base(context)
         {
-            sport = new SerialPort();
+            serialPort = new SerialPort();
         }
         //=======================================================================
 
@@ -68,22 +68,22 @@ namespace PortLib.Port.Uart
 
                     // Settings are written to the SerialPort only while it is closed; for an open
                     // port they are just stored and take effect on the next Connect.
-                    if (!sport.IsOpen)
+                    if (!serialPort.IsOpen)
                     {
-                        sport.PortName  = device;
-                        sport.BaudRate  = baudrate;
-                        sport.StopBits  = StopBits.One;
-                        sport.Parity    = Parity.None;
-                        sport.DataBits  = 8;
+                        serialPort.PortName  = device;
+                        serialPort.BaudRate  = baudrate;
+                        serialPort.StopBits  = StopBits.One;
+                        serialPort.Parity    = Parity.None;
+                        serialPort.DataBits  = 8;
                         // Reads time out after 200 ms, so a PortRead with nothing arriving returns
                         // 0 quickly instead of blocking.
-                        sport.ReadTimeout = 200;             // Default = 3000ms
-                        sport.WriteTimeout = 1000;           // Default = 3000ms
-                        sport.Handshake = Handshake.None;
+                        serialPort.ReadTimeout = 200;             // Default = 3000ms
+                        serialPort.WriteTimeout = 1000;           // Default = 3000ms
+                        serialPort.Handshake = Handshake.None;
                     }
                     // PORT_EVENT_CONFIG is raised even when the port was open and its settings
                     // were left unchanged.
-                    mEvent?.OnPortEvent(EPortType.PORT_TYPE_UART, PortEvenType.PORT_EVENT_CONFIG, sport, "设备:" + device + ",波特率:" + baudrate.ToString());
+                    mEvent?.OnPortEvent(EPortType.PORT_TYPE_UART, PortEvenType.PORT_EVENT_CONFIG, serialPort, "设备:" + device + ",波特率:" + baudrate.ToString());
                 }
             }
             catch (IOException e)
@@ -119,10 +119,10 @@ namespace PortLib.Port.Uart
         {
             // Returns null on any failure after raising two error events, one carrying the
             // exception and one carrying this object.
-            string[] mList;
+            string[] ports;
             try
             {
-                mList = SerialPort.GetPortNames();
+                ports = SerialPort.GetPortNames();
             }
             catch (FileNotFoundException e)
             {
@@ -142,7 +142,7 @@ namespace PortLib.Port.Uart
                 mEvent?.OnPortEvent(EPortType.PORT_TYPE_UART, PortEvenType.PORT_EVENT_ERROR, this, "错误");
                 return null;
             }
-            return mList;
+            return ports;
         }
         // 选择编号设备
         public override void SetSelect(int n)
@@ -158,27 +158,27 @@ namespace PortLib.Port.Uart
             {
                 try
                 {
-                    if (sport.IsOpen)
+                    if (serialPort.IsOpen)
                     {
-                        sport.Close();
+                        serialPort.Close();
                     }
-                    sport.PortName  = portName;
-                    sport.BaudRate  = portBaudrate;
-                    sport.StopBits  = StopBits.One;
-                    sport.Parity    = Parity.None;
-                    sport.DataBits  = 8;
-                    sport.ReadTimeout = 200;
-                    sport.Handshake = Handshake.None;
+                    serialPort.PortName  = portName;
+                    serialPort.BaudRate  = portBaudrate;
+                    serialPort.StopBits  = StopBits.One;
+                    serialPort.Parity    = Parity.None;
+                    serialPort.DataBits  = 8;
+                    serialPort.ReadTimeout = 200;
+                    serialPort.Handshake = Handshake.None;
 
                     // Any copies left by a failed Open or a dropped port are removed first, so
                     // each handler is subscribed once.
-                    sport.ErrorReceived -= new SerialErrorReceivedEventHandler(sport_ErrorRecived);
-                    sport.PinChanged -= new SerialPinChangedEventHandler(sport_PinChanged);
-                    sport.DataReceived -= new SerialDataReceivedEventHandler(sport_DataReceived);
-                    sport.ErrorReceived += new SerialErrorReceivedEventHandler(sport_ErrorRecived);
-                    sport.PinChanged += new SerialPinChangedEventHandler(sport_PinChanged);
-                    sport.DataReceived += new SerialDataReceivedEventHandler(sport_DataReceived);
-            	    sport.Open();
+                    serialPort.ErrorReceived -= SerialPort_ErrorReceived;
+                    serialPort.PinChanged -= SerialPort_PinChanged;
+                    serialPort.DataReceived -= SerialPort_DataReceived;
+                    serialPort.ErrorReceived += SerialPort_ErrorReceived;
+                    serialPort.PinChanged += SerialPort_PinChanged;
+                    serialPort.DataReceived += SerialPort_DataReceived;
+            	    serialPort.Open();
                     mEvent?.OnPortEvent(EPortType.PORT_TYPE_UART, PortEvenType.PORT_EVENT_CONNECTED, this, "打开串口");
                 }
                 catch (System.IO.IOException e)
@@ -195,12 +195,12 @@ namespace PortLib.Port.Uart
         /// <summary>
         /// Pin changes are reported as PORT_EVENT_ERROR events.
         /// </summary>
-        void sport_PinChanged(object sender, SerialPinChangedEventArgs e)
+        void SerialPort_PinChanged(object sender, SerialPinChangedEventArgs e)
         {
             mEvent?.OnPortEvent(EPortType.PORT_TYPE_UART, PortEvenType.PORT_EVENT_ERROR, e, e.ToString());
         }
 
-        void sport_ErrorRecived(object sender, SerialErrorReceivedEventArgs e)
+        void SerialPort_ErrorReceived(object sender, SerialErrorReceivedEventArgs e)
         {
             mEvent?.OnPortEvent(EPortType.PORT_TYPE_UART, PortEvenType.PORT_EVENT_ERROR, e, e.ToString());
         }
@@ -215,12 +215,12 @@ namespace PortLib.Port.Uart
             {
                 try
                 {
-                    if (sport.IsOpen)
+                    if (serialPort.IsOpen)
                     {
-                        sport.DataReceived -= new SerialDataReceivedEventHandler(sport_DataReceived);
-                        sport.PinChanged -= new SerialPinChangedEventHandler(sport_PinChanged);
-                        sport.ErrorReceived -= new SerialErrorReceivedEventHandler(sport_ErrorRecived);
-                        sport.Close();
+                        serialPort.DataReceived -= SerialPort_DataReceived;
+                        serialPort.PinChanged -= SerialPort_PinChanged;
+                        serialPort.ErrorReceived -= SerialPort_ErrorReceived;
+                        serialPort.Close();
                         mEvent?.OnPortEvent(EPortType.PORT_TYPE_UART, PortEvenType.PORT_EVENT_DISCONNECTED, null, "关闭串口");
                     }
                     else
@@ -239,21 +239,21 @@ namespace PortLib.Port.Uart
         	}
    		}
         /// <summary>
-        /// This locks on sport, while Config, Connect and Disconnect lock on this, so the two kinds
+        /// This locks on serialPort, while Config, Connect and Disconnect lock on this, so the two kinds
         /// of call do not exclude each other.
         /// </summary>
         public override bool IsConnected()
         {
-            lock (sport)
+            lock (serialPort)
             {
-                return sport.IsOpen;
+                return serialPort.IsOpen;
             }
         }
         /// <summary>
         /// Runs on a SerialPort worker thread. When no stream is set, the pending bytes stay in the
         /// driver buffer instead of being read and dropped.
         /// </summary>
-        void sport_DataReceived(object sender, SerialDataReceivedEventArgs e)
+        void SerialPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             SerialPort sp = (SerialPort)sender;
             try
@@ -286,15 +286,15 @@ namespace PortLib.Port.Uart
             {
                 return;
             }
-            if (sport != null)
+            if (serialPort != null)
             {
                 try
                 {
-                    lock (sport)
+                    lock (serialPort)
                     {
-                        if (sport.IsOpen)
+                        if (serialPort.IsOpen)
                         {
-                            sport.Write(a, 0, a.Length);
+                            serialPort.Write(a, 0, a.Length);
                         }
                     }
                 }
@@ -312,20 +312,20 @@ namespace PortLib.Port.Uart
         {
             if (a == null)
             {
-                lock (sport)
+                lock (serialPort)
                 {
-                    return sport.IsOpen ? sport.BytesToRead : 0;
+                    return serialPort.IsOpen ? serialPort.BytesToRead : 0;
                 }
             }
             lock (this)
             {
-                if (sport != null)
+                if (serialPort != null)
                 {
                     try
                     {
-                        if (sport.IsOpen)
+                        if (serialPort.IsOpen)
                         {
-                            return sport.Read(a, 0, a.Length);
+                            return serialPort.Read(a, 0, a.Length);
                         }
                     }
                     catch (TimeoutException)
