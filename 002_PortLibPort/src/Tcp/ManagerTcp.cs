@@ -250,53 +250,53 @@ namespace PortLib.Port.Tcp
         {
             byte[] r_buf = new byte[TCP_BUFFER_SIZE];
 
-            ManagerTcp mManager = (ManagerTcp)obj;
+            ManagerTcp manager = (ManagerTcp)obj;
             try
             {
                 try
                 {
                     // A host that is not a literal IP address fails here and is reported as
                     // CONNECT_FAILED.
-                    IPAddress HostIp = IPAddress.Parse(mManager.mHost);
-                    IPEndPoint host = new IPEndPoint(HostIp, mManager.mPort);
-                    mManager.tcpClient.Connect(host);
-                    mManager.stream = mManager.tcpClient.GetStream();
+                    IPAddress HostIp = IPAddress.Parse(manager.mHost);
+                    IPEndPoint host = new IPEndPoint(HostIp, manager.mPort);
+                    manager.tcpClient.Connect(host);
+                    manager.stream = manager.tcpClient.GetStream();
                 }
                 catch (SocketException e)
                 {
-                    mManager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_CONNECT_FAILED, null, e.Message);
+                    manager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_CONNECT_FAILED, null, e.Message);
                     return;
                 }
                 catch(Exception e)
                 {
-                    mManager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_CONNECT_FAILED, null, e.Message);
+                    manager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_CONNECT_FAILED, null, e.Message);
                     return ;
                 }
 
-                mManager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_CONNECTED, null, "连接成功");
-                while (mManager.tcpClient.Connected)
+                manager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_CONNECTED, null, "连接成功");
+                while (manager.tcpClient.Connected)
                 {
                     try
                     {
                         // Read returns 0 when the peer closes the connection. Connected may stay
                         // true until a later call fails, so a 0-byte read ends the loop.
-                        int n = mManager.stream.Read(r_buf, 0,r_buf.Length);
+                        int n = manager.stream.Read(r_buf, 0,r_buf.Length);
 
                         if (n > 0)
                         {
                             byte[] data = new byte[n];
                             Array.Copy(r_buf, data, n);
-                            mManager.mStream?.OnReceive(data);
+                            manager.mStream?.OnReceive(data);
                         }
                         else
                         {
-                            mManager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_DISCONNECTED, null, "断开连接");
+                            manager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_DISCONNECTED, null, "断开连接");
                             break;
                         }
                     }
                     catch (ObjectDisposedException e)
                     {
-                        mManager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_DISCONNECTED, null, e.Message);
+                        manager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_DISCONNECTED, null, e.Message);
                         break;
                     }
                     catch (SocketException)
@@ -304,19 +304,19 @@ namespace PortLib.Port.Tcp
                     }
                     catch (ArgumentNullException e)
                     {
-                        mManager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_DISCONNECTED, null, e.Message);
+                        manager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_DISCONNECTED, null, e.Message);
                         break;
                     }
                     catch (System.Security.SecurityException e)
                     {
-                        mManager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_DISCONNECTED, null, e.Message);
+                        manager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_DISCONNECTED, null, e.Message);
                         break;
                     }
                 }
             }
             catch (Exception e)
             {
-                mManager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_DISCONNECTED, null, e.Message);
+                manager.mEvent?.OnPortEvent(EPortType.PORT_TYPE_TCP, PortEvenType.PORT_EVENT_DISCONNECTED, null, e.Message);
             }
         }
     }

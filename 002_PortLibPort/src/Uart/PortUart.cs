@@ -138,19 +138,19 @@ namespace PortLib.Port.Uart
             // buffer is reused on the next pass. Example: reading 10 bytes hands a 10-byte array
             // to OnReceive.
             byte[] buffer = new byte[1024];
-            PortUart mPort = (PortUart)obj;
+            PortUart port = (PortUart)obj;
 
             // IsAlive is always true for the running thread, so this loop ends only when the
             // thread is aborted or an exception escapes. Because the port reads time out after 200
             // ms, the loop keeps polling while no data arrives.
             while (Thread.CurrentThread.IsAlive)
             {
-                int a = mPort.manager.PortRead(ref buffer);
+                int a = port.manager.PortRead(ref buffer);
                 if (a > 0)
                 {
                     byte[] data = new byte[a];
                     for (int k = 0; k < a; k++) data[k] = buffer[k];
-                    if (mPort.mStream != null)  mPort.mStream.OnReceive(data);
+                    if (port.mStream != null)  port.mStream.OnReceive(data);
                     data = null;
                 }
             }
