@@ -64,8 +64,7 @@ namespace PortLib.Port.Udp
         {
             var who = (ManagerUdp) obj;
             var array = new byte[UDP_BUFFER_SIZE];
-            var ep = new IPEndPoint(IPAddress.Any, 0);
-            EndPoint ep2 = ep;
+            EndPoint ep = new IPEndPoint(IPAddress.Any, 0);
             try
             {
                 // Once Disconnect has dropped the socket the loop ends.
@@ -75,7 +74,7 @@ namespace PortLib.Port.Udp
                     {
                         try
                         {
-                            var len = who.mUdpSocket.ReceiveFrom(array, ref ep2);
+                            var len = who.mUdpSocket.ReceiveFrom(array, ref ep);
                             if (len > 0)
                             {
                                 var pack = new byte[len];

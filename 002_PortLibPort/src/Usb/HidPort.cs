@@ -45,7 +45,7 @@ namespace PortLib.Port.Usb
         /// Registers the receive callback; the delegate instance must outlive the open connection.
         /// </summary>
         [DllImport(DLL_IMPORT_NAME, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-        public static extern void hid_uart_set_event(ProcOnReceived even);
+        public static extern void hid_uart_set_event(ProcOnReceived callback);
         /// <summary>
         /// The path is passed as a pointer, so the caller marshals the string and frees it after
         /// the call.
@@ -62,6 +62,6 @@ namespace PortLib.Port.Usb
         /// Progress reports pages and frames, each as a now/max pair.
         /// </summary>
         [DllImport(DLL_IMPORT_NAME, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Auto)]
-        public static extern void hid_update_set_event(ProcOnUpdate even);
+        public static extern void hid_update_set_event(ProcOnUpdate callback);
     }
 }

@@ -294,9 +294,7 @@ namespace PortLib.Port.Usb
                     var devices = new string[n];
                     for (var i = 0; i < n; i++)
                     {
-                        var p = HidPort.hid_usb_list_item(i);
-                        var sPath = Marshal.PtrToStringUni(p);
-                        devices[i] = sPath;
+                        devices[i] = Marshal.PtrToStringUni(HidPort.hid_usb_list_item(i));
                     }
 
                     return devices;

@@ -1,4 +1,3 @@
-using System.Text;
 using CommLib.comm;
 
 namespace PortLib.Port.Usb
@@ -123,9 +122,7 @@ namespace PortLib.Port.Usb
 
         public override string ToString()
         {
-            var sb = new StringBuilder(@"PortUSB{");
-            sb.Append(@"}");
-            return sb.ToString();
+            return "PortUSB{}";
         }
     }
 }
