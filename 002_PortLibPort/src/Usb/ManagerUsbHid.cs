@@ -180,7 +180,7 @@ namespace PortLib.Port.Usb
 
         public void OnHidEvent(HidEventType type, byte[] data, object message)
         {
-            var dat = new byte[64];
+            var dat = new byte[HID_REPORT_SIZE];
 
             switch (type)
             {
