@@ -587,7 +587,7 @@ namespace WpfDspMan
             DspManager mgn = App.GetManager();
             // The channel index is limited to 0..15 here and in the other channel handlers,
             // independent of the table's actual channel count.
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
 
             // A link copies one channel onto its partner, so every panel shows the table again.
             LoadAllConfig(mgn.Tab, mgn.CurCh, mgn.MskCh);
@@ -601,7 +601,7 @@ namespace WpfDspMan
         private void Main_OnChannelChange(DspDradetiaChItem thiz, int ch)
         {
             DspManager mgn = App.GetManager();
-            if(ch < 0 || ch >= 16) return;
+            if(ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
 
             BarDspEqualizer.LoadConfig(mgn.Tab, mgn.CurCh, mgn.MskCh);
             BarDspSliders.LoadConfig(mgn.Tab, mgn.CurCh, mgn.MskCh);
@@ -634,7 +634,7 @@ namespace WpfDspMan
         private void Main_OnChannelSpeaker(DspDradetiaChItem thiz, int ch, ESite site, ESide side, ESpeaker spk)
         {
             DspManager mgn = App.GetManager();
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
 
             BarDspEqualizer.LoadConfig(mgn.Tab, mgn.CurCh, mgn.MskCh);
             BarDspDelays.LoadConfig(mgn.Tab, mgn.CurCh, mgn.MskCh);

@@ -81,7 +81,7 @@ namespace WpfDspMan.Datas {
 				break;
 			case EFuncId.L2_PEQ: {
 				// Each channel spans 31 bands. For example, ch 2 and eq 5 give id+67.
-				return( UInt16 )( (int) id + ( ch * 31 ) + eq );
+				return( UInt16 )( (int) id + ( ch * InfoTab.MAX_EQ_FREQ ) + eq );
 			}
 			case EFuncId.LK10_EQ: {
 				// The base is fixed at 330 and does not depend on the enum value. Only eq selects
@@ -117,8 +117,8 @@ namespace WpfDspMan.Datas {
 			ref var gains = ref Tab.l1_gain;
 			// Out-of-range io and ch wrap instead of throwing. For example, ch 17 becomes 1 and io
 			// 3 becomes 1.
-			io %= 2;
-			ch %= 16;
+			io %= InfoTab.MAX_IN_OUT;
+			ch %= InfoTab.MAX_CHANNEL;
 
 			gains[ io, ch ].Gain = gain;
 			gains[ io, ch ].Mute = (byte) ( mute ? 1 : 0 );
@@ -137,8 +137,8 @@ namespace WpfDspMan.Datas {
 		}
 		public byte[] CmdSetEqBypass( ushort io, ushort ch, bool bypass ) {
 			ref var gains = ref Tab.l1_gain;
-			io %= 2;
-			ch %= 16;
+			io %= InfoTab.MAX_IN_OUT;
+			ch %= InfoTab.MAX_CHANNEL;
 			// The gain fields keep their last values and are sent again with this bypass frame.
 			gains[ io, ch ].CmdType = 1;
 			gains[ io, ch ].EqByPass = (byte) ( bypass ? 1 : 0 );
@@ -153,8 +153,8 @@ namespace WpfDspMan.Datas {
 		}
 		public byte[] CmdSetEqReset( ushort io, ushort ch ) {
 			ref var gains = ref Tab.l1_gain;
-			io %= 2;
-			ch %= 16;
+			io %= InfoTab.MAX_IN_OUT;
+			ch %= InfoTab.MAX_CHANNEL;
 			// Only CmdType changes here, and the stored gain and bypass values are resent
 			// unchanged.
 			gains[ io, ch ].CmdType = 2;
@@ -170,10 +170,10 @@ namespace WpfDspMan.Datas {
 
 		public byte[] CmdSetEq( ushort io, ushort ch, ushort eq, ushort fc, float gain, float q, byte type, byte bypass ) {
 			var eqs = Tab.l2_peq;
-			io %= 2;
-			ch %= 16;
+			io %= InfoTab.MAX_IN_OUT;
+			ch %= InfoTab.MAX_CHANNEL;
 			// Band index wraps into 0 to 30, matching the 31-band stride in MakeFunId.
-			eq %= 31;
+			eq %= InfoTab.MAX_EQ_FREQ;
 			eqs[ io, ch, eq ].Fc = fc;
 			eqs[ io, ch, eq ].Gain = gain;
 			eqs[ io, ch, eq ].Q = q;
@@ -619,7 +619,7 @@ namespace WpfDspMan.Datas {
 		public byte[] CmdSetKaraokeEq( ushort eq, ushort fc, float gain, float q, byte type, byte bypass ) {
 			var eqs = Tab.lk10_eq;
 			// The band index wraps into 0 to 14. The frame id then becomes 330 plus that index.
-			eq %= 15;
+			eq %= InfoTab.MAX_KARA_EQ;
 			eqs[ eq ].Fc = fc;
 			eqs[ eq ].Gain = gain;
 			eqs[ eq ].Q = q;

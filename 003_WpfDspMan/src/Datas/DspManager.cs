@@ -318,11 +318,11 @@ namespace WpfDspMan.Datas
 
             // If any field is out of range, the whole id is ignored and `Tab` is left untouched.
             // No partial update happens.
-            if (b3 > 16)
+            if (b3 > InfoTab.MAX_CHANNEL)
                 return;
             if (b1 > 32)
                 return;
-            if (b2 > 16)
+            if (b2 > InfoTab.MAX_CHANNEL)
                 return;
             if (b0 > 32)
                 return;
@@ -371,9 +371,9 @@ namespace WpfDspMan.Datas
         {
             // These defaults cover both directions and all 16 channels regardless of the device's
             // real channel count.
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
                     Tab.l1_gain[io, ch].Gain = 0.0f;
                     Tab.l1_gain[io, ch].Mute = 0;
@@ -381,11 +381,11 @@ namespace WpfDspMan.Datas
                 }
             }
 
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
-                    for (int eq = 0; eq < 31; eq++)
+                    for (int eq = 0; eq < InfoTab.MAX_EQ_FREQ; eq++)
                     {
                         Tab.l2_peq[io, ch, eq].Fc = (ushort)ArrayFreq[eq];
                         Tab.l2_peq[io, ch, eq].Gain = 0.0f;
@@ -396,9 +396,9 @@ namespace WpfDspMan.Datas
                 }
             }
 
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
                     Tab.l3_hpf[io, ch].Fc = 20;
                     Tab.l3_hpf[io, ch].Bypass = 0;
@@ -406,9 +406,9 @@ namespace WpfDspMan.Datas
                 }
             }
 
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
                     Tab.l4_lpf[io, ch].Fc = 20000;
                     Tab.l4_lpf[io, ch].Bypass = 0;
@@ -418,7 +418,7 @@ namespace WpfDspMan.Datas
 
             // Output roles must be filled before the filter loops below, because those loops read
             // `Speaker` to choose crossover frequencies.
-            for (int ch = 0; ch < 16; ch++)
+            for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
             {
                 Tab.lx3_out_mode[ch].Site = (byte)ArrayOutDefault[ch].Site;
                 Tab.lx3_out_mode[ch].Side = (byte)ArrayOutDefault[ch].Side;
@@ -426,9 +426,9 @@ namespace WpfDspMan.Datas
             }
 
             // 输入常规滤波器
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
                     Tab.l3_hpf[io, ch].Fc = AmOutputModeBase.FreqScope[Tab.lx3_out_mode[ch].Speaker, 0];
                     Tab.l3_hpf[io, ch].Type = 0;
@@ -436,9 +436,9 @@ namespace WpfDspMan.Datas
                 }
             }
 
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
                     Tab.l4_lpf[io, ch].Fc = AmOutputModeBase.FreqScope[Tab.lx3_out_mode[ch].Speaker, 1];
                     Tab.l4_lpf[io, ch].Type = 0;
@@ -446,14 +446,14 @@ namespace WpfDspMan.Datas
                 }
             }
 
-            for (int ch = 0; ch < 16; ch++)
+            for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
             {
                 Tab.l5_mixer[ch].Gain = 0.0f;
                 Tab.l5_mixer[ch].Pass = 0;
                 Tab.l5_mixer[ch].Phase = 1;
             }
 
-            for (int ch = 0; ch < 16; ch++)
+            for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
             {
                 Tab.l6_delay[ch].Time = 0;
                 Tab.l6_delay[ch].Bypass = 0;
@@ -485,7 +485,7 @@ namespace WpfDspMan.Datas
             Tab.lx9_low_enhance.Gain = 0f;
             Tab.lx9_low_enhance.Q = 707f / 1000;
 
-            for (int ch = 0; ch < 16; ch++)
+            for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
             {
                 Tab.lx10_peak[ch].Thrd = -45f;
                 Tab.lx10_peak[ch].Ratio = 15f;
@@ -547,7 +547,7 @@ namespace WpfDspMan.Datas
 
             // This loads the karaoke EQ with the preset gain curve. `LoadDefaultKaraokeEq` instead
             // resets all gains to 0.
-            for (ushort ch = 0; ch < 15; ch++)
+            for (ushort ch = 0; ch < InfoTab.MAX_KARA_EQ; ch++)
             {
                 Tab.lk10_eq[ch].Fc = (ushort)ArrayKaraokeFreq[ch];
                 Tab.lk10_eq[ch].Gain = ArrayKaraokeGain[ch];
@@ -565,9 +565,9 @@ namespace WpfDspMan.Datas
         public void LoadDefaultChannels()
         {
             // 初始化通道信息
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
                     Tab.l1_gain[io, ch].Gain = 0.0f;
                     Tab.l1_gain[io, ch].Mute = 0;
@@ -575,11 +575,11 @@ namespace WpfDspMan.Datas
                 }
             }
 
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
-                    for (int eq = 0; eq < 31; eq++)
+                    for (int eq = 0; eq < InfoTab.MAX_EQ_FREQ; eq++)
                     {
                         Tab.l2_peq[io, ch, eq].Fc = (ushort)ArrayFreq[eq];
                         Tab.l2_peq[io, ch, eq].Gain = 0.0f;
@@ -592,9 +592,9 @@ namespace WpfDspMan.Datas
 
             // These bypassed type-5 filters are overwritten further down, where the role-based
             // crossover with type 11 is applied and bypass is cleared.
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
                     Tab.l3_hpf[io, ch].Fc = 20;
                     Tab.l3_hpf[io, ch].Bypass = 1;
@@ -602,9 +602,9 @@ namespace WpfDspMan.Datas
                 }
             }
 
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
                     Tab.l4_lpf[io, ch].Fc = 20000;
                     Tab.l4_lpf[io, ch].Bypass = 1;
@@ -612,7 +612,7 @@ namespace WpfDspMan.Datas
                 }
             }
 
-            for (int ch = 0; ch < 16; ch++)
+            for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
             {
                 Tab.lx3_out_mode[ch].Site = (byte)ArrayOutDefault[ch].Site;
                 Tab.lx3_out_mode[ch].Side = (byte)ArrayOutDefault[ch].Side;
@@ -620,9 +620,9 @@ namespace WpfDspMan.Datas
             }
 
             // 输入常规滤波器
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
                     Tab.l3_hpf[io, ch].Fc = AmOutputModeBase.FreqScope[Tab.lx3_out_mode[ch].Speaker, 0];
                     Tab.l3_hpf[io, ch].Type = 11;
@@ -630,9 +630,9 @@ namespace WpfDspMan.Datas
                 }
             }
 
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
                     Tab.l4_lpf[io, ch].Fc = AmOutputModeBase.FreqScope[Tab.lx3_out_mode[ch].Speaker, 1];
                     Tab.l4_lpf[io, ch].Type = 11;
@@ -640,7 +640,7 @@ namespace WpfDspMan.Datas
                 }
             }
 
-            for (int ch = 0; ch < 16; ch++)
+            for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
             {
                 Tab.l6_delay[ch].Time = 0;
                 Tab.l6_delay[ch].Bypass = 0;
@@ -671,7 +671,7 @@ namespace WpfDspMan.Datas
             Tab.lk9_lpf.Type = 1;
             Tab.lk9_lpf.Bypass = 0;
 
-            for (ushort ch = 0; ch < 15; ch++)
+            for (ushort ch = 0; ch < InfoTab.MAX_KARA_EQ; ch++)
             {
                 Tab.lk10_eq[ch].Fc = (ushort)ArrayKaraokeFreq[ch];
                 Tab.lk10_eq[ch].Gain = 0.0f;
@@ -684,9 +684,9 @@ namespace WpfDspMan.Datas
         //重置通道参数
         public void ResetChannelsGain()
         {
-            for (int io = 0; io < 2; io++)
+            for (int io = 0; io < InfoTab.MAX_IN_OUT; io++)
             {
-                for (int ch = 0; ch < 16; ch++)
+                for (int ch = 0; ch < InfoTab.MAX_CHANNEL; ch++)
                 {
                     Tab.l1_gain[io, ch].Gain = 0.0f;
                     Tab.l1_gain[io, ch].Mute = 0;
@@ -701,14 +701,14 @@ namespace WpfDspMan.Datas
         /// <param name="ch">通道</param>
         public void SetChannelEq(int ch)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
 
             // 数字增益
             AmGainBase gain = Tab.l1_gain[(int)Tab.Io, ch];
             SetGain(ch, gain.Gain, gain.Mute != 0, gain.Phase != 0);
 
             // EQ
-            for (int eq = 0; eq < 31; eq++)
+            for (int eq = 0; eq < InfoTab.MAX_EQ_FREQ; eq++)
             {
                 AmEqBase a = Tab.l2_peq[(int)Tab.Io, ch, eq];
                 SetEq(ch, eq, a.Fc, a.Gain, a.Q, a.Type, a.Bypass != 0);
@@ -735,10 +735,10 @@ namespace WpfDspMan.Datas
         {
             // EQ, delay and filter defaults are written to `Tab` only. Of these settings, only the
             // role-based HPF and LPF below are sent.
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             
             // EQ
-            for (ushort eq = 0; eq < 31; eq++)
+            for (ushort eq = 0; eq < InfoTab.MAX_EQ_FREQ; eq++)
             {
                 Tab.l2_peq[(int)Tab.Io, ch, eq].Fc = (ushort)ArrayFreq[eq];
                 Tab.l2_peq[(int)Tab.Io, ch, eq].Gain = 0.0f;
@@ -798,7 +798,7 @@ namespace WpfDspMan.Datas
         {
             // Gain is not resent here. EQ, filters and delay are resent as stored, even when
             // unchanged.
-            for (ushort eq = 0; eq < 31; eq++)
+            for (ushort eq = 0; eq < InfoTab.MAX_EQ_FREQ; eq++)
             {
                 AmEqBase em = Tab.l2_peq[(int)Tab.Io, ch, eq];
                 SetEq(ch, eq, em.Fc, em.Gain, em.Q, em.Type, em.Bypass != 0);
@@ -821,9 +821,9 @@ namespace WpfDspMan.Datas
             // `ret` becomes true if any copied field differed. Gain, EQ and filters are copied,
             // but delay is not. Invalid or identical channels return false without changes.
             bool ret = false;
-            if (fromCh < 0 || fromCh >= 16)
+            if (fromCh < 0 || fromCh >= InfoTab.MAX_CHANNEL)
                 return false;
-            if (toCh < 0 || toCh >= 16)
+            if (toCh < 0 || toCh >= InfoTab.MAX_CHANNEL)
                 return false;
             if (fromCh == toCh)
                 return false;
@@ -840,7 +840,7 @@ namespace WpfDspMan.Datas
             if (gd.Phase != ag.Phase) ret = true;
             gd.Phase = ag.Phase;
 
-            for (int eq = 0; eq < 31; eq++)
+            for (int eq = 0; eq < InfoTab.MAX_EQ_FREQ; eq++)
             {
                 // EQ参数
                 ref AmEqBase bm = ref Tab.l2_peq[(int)Tab.Io, fromCh, eq];
@@ -882,9 +882,9 @@ namespace WpfDspMan.Datas
         public void CopyAndPutChannel(int fromCh, int toCh)
         {
             bool ret = false;
-            if (fromCh < 0 || fromCh >= 16)
+            if (fromCh < 0 || fromCh >= InfoTab.MAX_CHANNEL)
                 return;
-            if (toCh < 0 || toCh >= 16)
+            if (toCh < 0 || toCh >= InfoTab.MAX_CHANNEL)
                 return;
             if (fromCh == toCh)
                 return;
@@ -905,7 +905,7 @@ namespace WpfDspMan.Datas
             ret = false;
 
             // EQ
-            for (int eq = 0; eq < 31; eq++)
+            for (int eq = 0; eq < InfoTab.MAX_EQ_FREQ; eq++)
             {
                 // EQ参数
                 ref AmEqBase bm = ref Tab.l2_peq[(int)Tab.Io, fromCh, eq];
@@ -1394,7 +1394,7 @@ namespace WpfDspMan.Datas
 
         public void SetGain(int ch, float gain, bool mute, bool phase)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte mu = mute == false ? (byte)0 : (byte)1;
             byte ph = phase == false ? (byte)0 : (byte)1;
 
@@ -1409,7 +1409,7 @@ namespace WpfDspMan.Datas
             // 批量发送
             if (LinkBits != 0 && CurCh == ch && LinkGet(ch))
             {
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < InfoTab.MAX_CHANNEL; i++)
                 {
                     if (LinkGet(i))
                     {
@@ -1428,7 +1428,7 @@ namespace WpfDspMan.Datas
 
         public void SetEqBypass(int ch, bool bypass)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
 
             // `CmdType` records which kind of command last changed this gain entry: 0 for gain, 1
             // for EQ bypass, 2 for EQ reset.
@@ -1440,7 +1440,7 @@ namespace WpfDspMan.Datas
             // 批量发送
             if (LinkBits != 0 && CurCh == ch && LinkGet(ch))
             {
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < InfoTab.MAX_CHANNEL; i++)
                 {
                     if (LinkGet(i))
                     {
@@ -1456,7 +1456,7 @@ namespace WpfDspMan.Datas
 
         public void SetEqReset(int ch)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
 
             // EQ,HPF,LPF重置
             Tab.l1_gain[(int)Tab.Io, ch].CmdType = 2;
@@ -1466,7 +1466,7 @@ namespace WpfDspMan.Datas
             // 批量发送
             if (LinkBits != 0 && CurCh == ch && LinkGet(ch))
             {
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < InfoTab.MAX_CHANNEL; i++)
                 {
                     if (LinkGet(i))
                     {
@@ -1482,14 +1482,14 @@ namespace WpfDspMan.Datas
 
         public void GetGain(int ch)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte[] cmd = FunIndex.FuncGetAudio(_cmd.CmdGetGain(Tab.Io, (ushort)(ch & 0xffff)));
             PortWrite(cmd);
         }
 
         public void SetEq(int ch, int eq, ushort fc, float gain, float q, byte type, bool bypass)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte bp = bypass == false ? (byte)(0) : (byte)1;
             Tab.l2_peq[(int)Tab.Io, ch, eq].Fc = fc;
             Tab.l2_peq[(int)Tab.Io, ch, eq].Gain = gain;
@@ -1504,7 +1504,7 @@ namespace WpfDspMan.Datas
             // 批量发送
             if (LinkBits != 0 && CurCh == ch && LinkGet(ch))
             {
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < InfoTab.MAX_CHANNEL; i++)
                 {
                     if (LinkGet(i))
                     {
@@ -1531,7 +1531,7 @@ namespace WpfDspMan.Datas
             {
                 PutChannel(ch);
 
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < InfoTab.MAX_CHANNEL; i++)
                 {
                     if (LinkGet(i) && i != ch)
                     {
@@ -1543,7 +1543,7 @@ namespace WpfDspMan.Datas
 
         public void GetEq(int ch, int eq)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte[] cmd = FunIndex.FuncGetAudio(_cmd.CmdGetEq(Tab.Io, (ushort)(ch & 0xff),
                                                   (ushort)(eq & 0xff)));
             PortWrite(cmd);
@@ -1551,7 +1551,7 @@ namespace WpfDspMan.Datas
 
         public void SetHpf(int ch, ushort fc, byte type, bool bypass)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte bp = bypass == false ? (byte)(0) : (byte)1;
             Tab.l3_hpf[(int)Tab.Io, ch].Fc = fc;
             Tab.l3_hpf[(int)Tab.Io, ch].Type = type;
@@ -1562,7 +1562,7 @@ namespace WpfDspMan.Datas
             // 批量发送
             if (LinkBits != 0 && CurCh == ch && LinkGet(ch))
             {
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < InfoTab.MAX_CHANNEL; i++)
                 {
                     if (LinkGet(i))
                     {
@@ -1580,7 +1580,7 @@ namespace WpfDspMan.Datas
 
         public void SetHpfValue(int ch, ushort fc, byte type, bool bypass)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte bp = bypass == false ? (byte)(0) : (byte)1;
             Tab.l3_hpf[(int)Tab.Io, ch].Fc = fc;
             Tab.l3_hpf[(int)Tab.Io, ch].Type = type;
@@ -1589,14 +1589,14 @@ namespace WpfDspMan.Datas
 
         public void GetHpf(int ch)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte[] cmd = FunIndex.FuncGetAudio(_cmd.CmdGetHpf(Tab.Io, (ushort)(ch & 0xff)));
             PortWrite(cmd);
         }
 
         public void SetLpf(int ch, ushort fc, byte type, bool bypass)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte bp = bypass == false ? (byte)(0) : (byte)1;
             Tab.l4_lpf[(int)Tab.Io, ch].Fc = fc;
             Tab.l4_lpf[(int)Tab.Io, ch].Type = type;
@@ -1608,7 +1608,7 @@ namespace WpfDspMan.Datas
             // 批量发送
             if (LinkBits != 0 && CurCh == ch && LinkGet(ch))
             {
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < InfoTab.MAX_CHANNEL; i++)
                 {
                     if (LinkGet(i))
                     {
@@ -1626,7 +1626,7 @@ namespace WpfDspMan.Datas
 
         public void SetLpfValue(int ch, ushort fc, byte type, bool bypass)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte bp = bypass == false ? (byte)(0) : (byte)1;
             Tab.l4_lpf[(int)Tab.Io, ch].Fc = fc;
             Tab.l4_lpf[(int)Tab.Io, ch].Type = type;
@@ -1635,14 +1635,14 @@ namespace WpfDspMan.Datas
 
         public void GetLpf(int ch)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte[] cmd = FunIndex.FuncGetAudio(_cmd.CmdGetLpf(Tab.Io, (ushort)(ch & 0xff)));
             PortWrite(cmd);
         }
 
         public void SetMixer(int ch, float gain, ushort pass, ushort phase)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             Tab.l5_mixer[ch].Gain = gain;
             Tab.l5_mixer[ch].Pass = pass;
             Tab.l5_mixer[ch].Phase = phase;
@@ -1660,7 +1660,7 @@ namespace WpfDspMan.Datas
 
         public void SetDelay(int ch, double time, bool bypass)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte bp = bypass == false ? (byte)(0) : (byte)1;
             // `SetTime` converts the given time into the stored `Time`, and that stored value is
             // what is sent.
@@ -1708,7 +1708,7 @@ namespace WpfDspMan.Datas
 
         public void SetOutMode(int ch, byte chn, byte site, byte side, byte speaker)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             Tab.lx3_out_mode[ch].Side = side;
             Tab.lx3_out_mode[ch].Site = site;
             Tab.lx3_out_mode[ch].Speaker = speaker;
@@ -1822,7 +1822,7 @@ namespace WpfDspMan.Datas
         public void SetPeak(int ch, float thrd, float ratio, uint hold, uint release, uint knee,
             bool bypass)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             Tab.lx10_peak[ch].Thrd = thrd;
             Tab.lx10_peak[ch].Ratio = ratio;
             Tab.lx10_peak[ch].Hold = hold;
@@ -1838,7 +1838,7 @@ namespace WpfDspMan.Datas
 
         public void GetPeak(int ch)
         {
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte[] cmd = FunIndex.FuncGetAudio(_cmd.CmdGetPeak((ushort)ch));
             PortWrite(cmd);
         }

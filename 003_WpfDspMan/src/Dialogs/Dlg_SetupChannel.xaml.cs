@@ -51,10 +51,10 @@ namespace WpfDspMan.Dialogs
 
             // Clamping follows parsing so both typed and previously stored values end within 16
             // channels and 31 bands.
-            if (m.Tab.InCh > 16) m.Tab.InCh = 16;
-            if (m.Tab.OutCh > 16) m.Tab.OutCh = 16;
-            if (m.Tab.InEq > 31) m.Tab.InEq = 31;
-            if (m.Tab.OutEq > 31) m.Tab.OutEq = 31;
+            if (m.Tab.InCh > InfoTab.MAX_CHANNEL) m.Tab.InCh = InfoTab.MAX_CHANNEL;
+            if (m.Tab.OutCh > InfoTab.MAX_CHANNEL) m.Tab.OutCh = InfoTab.MAX_CHANNEL;
+            if (m.Tab.InEq > InfoTab.MAX_EQ_FREQ) m.Tab.InEq = InfoTab.MAX_EQ_FREQ;
+            if (m.Tab.OutEq > InfoTab.MAX_EQ_FREQ) m.Tab.OutEq = InfoTab.MAX_EQ_FREQ;
         }
 
         private void buttonCancel_Click(object sender, RoutedEventArgs e)

@@ -175,7 +175,7 @@ namespace WpfDspMan.Views
         {
             // Out-of-range channel or band leaves the control showing its previous band, with no
             // event raised.
-            if (ch < 0 || ch >= 16)
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL)
                 return;
             if (index < 0 || index > 31)
                 return;

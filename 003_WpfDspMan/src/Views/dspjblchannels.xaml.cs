@@ -142,7 +142,7 @@ namespace WpfDspMan.Views
         {
             var mgr = App.GetManager();
             // The range 0–15 matches the 16 items. Other values change nothing.
-            if (ch < 0 || ch >= 16) return;
+            if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             // Each speaker type sets an HPF/LPF band in Hz. SPEAKER_L and SPEAKER_ML share 20–1000;
             // SPEAKER_M is 250–5000; SPEAKER_SW is 20–250. Any other type leaves the filters
             // unchanged, but SetOutMode still runs.
