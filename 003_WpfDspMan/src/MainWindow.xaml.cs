@@ -965,7 +965,7 @@ namespace WpfDspMan
 
             switch (fid)
             {
-                case 3:         // DEVICE_INFO
+                case FunIndex.PL_FUN_DEVICE_INFO_GET:
                     {
                         DeviceInfo info = obj as DeviceInfo;
                         if (info != null)
@@ -983,7 +983,7 @@ namespace WpfDspMan
                         mgn.DoGetPresentName(0);
                     }
                     break;
-                case 8:         // PRESET INFO GET
+                case FunIndex.PL_FUN_PRESET_INFO_GET:
                     {
                         if (obj is CommPresetInfoGetStr)
                         {
@@ -1006,12 +1006,12 @@ namespace WpfDspMan
                         }
                     }
                     break;
-                case 9:         // PRESET STORE
+                case FunIndex.PL_FUN_PRESET_SAVE:
                     {
                         DlgMsgBox.ShowBox(strTip,strSaveSuccess);
                     }
                     break;
-                case 10:        // PRESET LOAD
+                case FunIndex.PL_FUN_PRESET_LOAD:
                     {
                         // 读取最新的配置，再更新数据
                         DataPackage.ResetPacks();
@@ -1019,7 +1019,7 @@ namespace WpfDspMan
                         BarDspTopbar.BarMode.ShowDefault();
                     }
                     break;
-                case 33:        // PRESET NAME GET
+                case FunIndex.PL_FUN_PRESET_NAME_GET:
                     {
                         if (obj is CommPresetNameGet)
                         {
@@ -1049,7 +1049,7 @@ namespace WpfDspMan
 
                     }
                     break;
-                case 32:        // PRESET NAME SET
+                case FunIndex.PL_FUN_PRESET_NAME_SET:
                     {
                         if (obj is CommPresetNameSet)
                         {
@@ -1060,7 +1060,7 @@ namespace WpfDspMan
                     }
                     break;
 
-                case 26:        // READ ALL(SCENCE)
+                case FunIndex.PL_FUN_LOAD_PACKAGE:        // READ ALL(SCENCE)
                     {
                         var info = obj as InfoTab;
                         if (info != null)

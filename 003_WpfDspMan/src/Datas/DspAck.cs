@@ -175,29 +175,29 @@ namespace WpfDspMan.Datas
         {
             switch (fid)
             {
-                case 1:
+                case FunIndex.PL_FUN_ACK:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommErrRcvStr));
                
-                case 3:
+                case FunIndex.PL_FUN_DEVICE_INFO_GET:
                     var ss = new FunIndex.DeviceInfo();
                     ss.Parser(new ByteStream(dats));
                     return ss;
                  
-                case 4:
+                case FunIndex.PL_FUN_LINK_STATUS_GET:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommLinkRcvStr));
 
-                case 5:
+                case FunIndex.PL_FUN_AUDIO_SET:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommAmRcvStr));
-                case 6:
+                case FunIndex.PL_FUN_AUDIO_GET:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommAmRcvStr));
-                case 7:
+                case FunIndex.PL_FUN_PRESET_INFO_SET:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommPresetInfoSetStr));
-                case 8:
+                case FunIndex.PL_FUN_PRESET_INFO_GET:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommPresetInfoGetStr));
-                case 9:
+                case FunIndex.PL_FUN_PRESET_SAVE:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommPresetSaveStr));
-                case 10:
-                    // An empty payload for code 10 gives null instead of an empty table.
+                case FunIndex.PL_FUN_PRESET_LOAD:
+                    // An empty payload for a preset load gives null instead of an empty table.
                     if (dats == null || dats.Length == 0) return null;
                     {
                         var tab = new InfoTab();
@@ -205,29 +205,29 @@ namespace WpfDspMan.Datas
                         tab.OnStream(bs,false);
                         return tab;
                     }
-                case 32:
+                case FunIndex.PL_FUN_PRESET_NAME_SET:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommPresetNameSet));
 
-                case 33:
+                case FunIndex.PL_FUN_PRESET_NAME_GET:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommPresetNameGet));
 
-                case 34:
+                case FunIndex.PL_FUN_PRESET_NAME_DEL:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommPresetNameGet));
 
-                case 513:
+                case FunIndex.PL_FUN_DELAY_TIME_SET:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommDelayTimeRcvStr));
-                case 514:
+                case FunIndex.PL_FUN_ACTIVE_SET:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommActiveRcvStr));
-                case 515:
+                case FunIndex.PL_FUN_ACTIVE_GET:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommActiveRcvStr));
 
-                case 525:
+                case FunIndex.PL_FUN_PHONE_CALL_GET:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommPhoneCallRcvStr));
 
-                case 3840:
+                case FunIndex.PL_FUN_UC_MEMORY_GET:
                     return FunIndex.RawDeserialize(dats, typeof(FunIndex.CommUcMemGet));
 
-                case 26:
+                case FunIndex.PL_FUN_LOAD_PACKAGE:
                     var tab1 = new InfoTab();
                     var bs1 = new ByteStream(dats);
                     tab1.OnStream(bs1,false);

@@ -197,19 +197,18 @@ namespace WpfDspMan.Datas
 
         private void DataIn_OnAckRequestPack(int funId, int cur, int tot)
         {
-            // The ack side asks for the next step of a paged transfer. Function 26 returns a load
-            // package, 21 continues the parameter save, and 27 continues the firmware upgrade.
-            // Other ids are ignored.
+            // The ack side asks for the next step of a paged transfer: a load package is returned,
+            // the parameter save or the firmware upgrade goes on. Other ids are ignored.
             switch (funId)
             {
-                case 26:
+                case FunIndex.PL_FUN_LOAD_PACKAGE:
                 {
                     byte[] data = FunIndex.FuncGetLoadPackage(cur, tot);
                     PortWrite(data);
                     break;
                 }
 
-                case 21:
+                case FunIndex.PL_FUN_AM_SYNC:
                 {
                     // Only the next page is requested, and only while pages remain. After the last
                     // page (cur + 1 == tot) the chain stops, and the final cur/tot are still
@@ -221,7 +220,7 @@ namespace WpfDspMan.Datas
                     break;
                 }
 
-                case 27:
+                case FunIndex.PL_FUN_UPGRADE_PACKAGE:
                 {
                     // This works the same way as the save chain, but walks the firmware image
                     // loaded by `FileBinFrameWareUpdate`.
@@ -1246,8 +1245,8 @@ namespace WpfDspMan.Datas
 
             byte[] cmd = FunIndex.FuncDoUpgradeRun(buff, cur, packageSum);
             // The upgrade is not queued all at once. Only page `cur` is sent here, and the next
-            // page is requested from the ack handler (function 27) after the device confirms this
-            // one.
+            // page is requested from the ack handler (PL_FUN_UPGRADE_PACKAGE) after the device
+            // confirms this one.
             PortWrite(cmd);
         }
 
@@ -1281,7 +1280,7 @@ namespace WpfDspMan.Datas
             // The name is UTF-8 encoded into a fixed 32-byte field.
             bs.Put(bf, 32);
 
-            byte[] cmd = FunIndex.MakeCmdByByteStream(32, bs);
+            byte[] cmd = FunIndex.MakeCmdByByteStream(FunIndex.PL_FUN_PRESET_NAME_SET, bs);
             PortWrite(cmd);
         }
 
@@ -1290,7 +1289,7 @@ namespace WpfDspMan.Datas
             ByteStream bs = new ByteStream();
             bs.Put(index);
 
-            byte[] cmd = FunIndex.MakeCmdByByteStream(33, bs);
+            byte[] cmd = FunIndex.MakeCmdByByteStream(FunIndex.PL_FUN_PRESET_NAME_GET, bs);
             PortWrite(cmd);
         }
 
@@ -1329,7 +1328,7 @@ namespace WpfDspMan.Datas
         public void DoSaveAll()
         {
             // This starts a paged save at page 0. Later pages follow one at a time from the ack
-            // handler (function 21) through `DoRunSavePage`.
+            // handler (PL_FUN_AM_SYNC) through `DoRunSavePage`.
             byte[] buff = _cmd.CmdSetInfo(Tab);
             uint totalCrc = DataPackage.MakeArrayCrc32(buff);
 
