@@ -124,7 +124,7 @@ namespace WpfDspMan.Datas
         private readonly int[] _mskChannel = new int[2];
         private readonly UInt32[] _linksMask = new UInt32[2];
 
-        private Byte[] _frameWareData;
+        private Byte[] _firmwareData;
 
         //显示部分
         public readonly String[] SenceName = new String[8];
@@ -223,7 +223,7 @@ namespace WpfDspMan.Datas
                 case FunIndex.PL_FUN_UPGRADE_PACKAGE:
                 {
                     // This works the same way as the save chain, but walks the firmware image
-                    // loaded by `FileBinFrameWareUpdate`.
+                    // loaded by `FileBinFirmwareUpdate`.
                     if (cur + 1 < tot)
                         DoRunUpgrade((ushort)(cur + 1));
                     CurPage = (ushort)cur;
@@ -955,13 +955,13 @@ namespace WpfDspMan.Datas
         }
 
         // 读取固件
-        public void FileBinFrameWareUpdate(string path)
+        public void FileBinFirmwareUpdate(string path)
         {
             // 读取文件
             ByteFile bf = new ByteFile(path, false);
 
             // 拷贝数据
-            _frameWareData = bf.ReadAll();
+            _firmwareData = bf.ReadAll();
 
             // 发送
             DoRunUpgrade(0);
@@ -1229,11 +1229,11 @@ namespace WpfDspMan.Datas
         #region dsp_strct
         private void DoRunUpgrade(ushort cur)
         {
-            byte[] buff = _frameWareData;
+            byte[] buff = _firmwareData;
 
             // 分包传输
             ushort packageSum =
-                (ushort)((buff.Length + 48 - 1) / 48);
+                (ushort)((buff.Length + AmFramePack.FRAME_SIZE - 1) / AmFramePack.FRAME_SIZE);
 
             // This stops the page chain once the last page has been acknowledged, and also stops
             // it for an empty image.
@@ -1297,11 +1297,11 @@ namespace WpfDspMan.Datas
         {
             // 分包传输
             ushort packageSum =
-                (ushort)((data.Length + 48 - 1) / 48);
+                (ushort)((data.Length + AmFramePack.FRAME_SIZE - 1) / AmFramePack.FRAME_SIZE);
             for (ushort i = 0; i < packageSum; i++)
             {
                 byte[] cmd =
-                    FunIndex.FuncDoPackage(fid, data, i, packageSum, 48);
+                    FunIndex.FuncDoPackage(fid, data, i, packageSum, AmFramePack.FRAME_SIZE);
                 PortWrite(cmd);
             }
         }
@@ -1317,7 +1317,7 @@ namespace WpfDspMan.Datas
 
             // 分包传输
             ushort packageSum =
-                (ushort)((buff.Length + 48 - 1) / 48);
+                (ushort)((buff.Length + AmFramePack.FRAME_SIZE - 1) / AmFramePack.FRAME_SIZE);
 
             // Each page carries the CRC of the full image, not of the page alone.
             byte[] cmd = FunIndex.FuncDoSaveAllPage(buff, n, packageSum, totalCrc);
@@ -1334,7 +1334,7 @@ namespace WpfDspMan.Datas
 
             // 分包传输
             ushort packageSum =
-                (ushort)((buff.Length + 48 - 1) / 48);
+                (ushort)((buff.Length + AmFramePack.FRAME_SIZE - 1) / AmFramePack.FRAME_SIZE);
             // `MaxPage` and `CurPage` drive progress display. The ack handler updates them as each
             // page is confirmed.
             MaxPage = packageSum;
