@@ -184,7 +184,7 @@ namespace CommLib.xml
                         while (!FindByte(CommentEnd) && !IsEnd())
                         {
                             c = GetChar();
-                            value += ((char)c).ToString();
+                            value += c.ToString();
                         }
 
                         if (FindByte(CommentEnd))
@@ -208,14 +208,14 @@ namespace CommLib.xml
                         else
                         {
                             type = EXmlType.XML_L_BAR;
-                            value = ((char)c).ToString();
+                            value = c.ToString();
                         }
                     }
 
                     break;
                 case '>' :
                     type = EXmlType.XML_R_BAR;
-                    value = ((char) c).ToString();
+                    value = c.ToString();
                     break;
                 case '/':
                     if (GetItem(0) == '>')
@@ -227,7 +227,7 @@ namespace CommLib.xml
                     break;
                 case '=':
                     type = EXmlType.XML_EQU;
-                    value = ((char) c).ToString();
+                    value = c.ToString();
                     break;
                 case '"':
                     type = EXmlType.XML_STRING;
@@ -238,7 +238,7 @@ namespace CommLib.xml
                         {
                             break;
                         }
-                        value += ((char) c).ToString();
+                        value += c.ToString();
                         c = GetChar();
                     }
                     // Only true when the closing quote was never found, and then the first
@@ -256,7 +256,7 @@ namespace CommLib.xml
                             type = EXmlType.XML_IDENT;
                             while (IsAscii(c))
                             {
-                                value += ((char) c).ToString();
+                                value += c.ToString();
                                 c = GetChar();
                             }
                             // Steps back past the first non-identifier character so the next call
@@ -267,13 +267,13 @@ namespace CommLib.xml
                         else
                         {
                             type = EXmlType.XML_UNKNOW;
-                            value = ((char) c).ToString();
+                            value = c.ToString();
                         }
                     }
                     else
                     {
                         type = EXmlType.XML_DATA;
-                        value = ((char) c).ToString();
+                        value = c.ToString();
                         c = GetChar();
                         // A '<' inside a value ends it; entities such as &lt; are not decoded.
                         while (c != '<')
@@ -282,7 +282,7 @@ namespace CommLib.xml
                             {
                                 break;
                             }
-                            value += ((char)c).ToString();
+                            value += c.ToString();
                             c = GetChar();
                         }
                         if (c != '\0')
