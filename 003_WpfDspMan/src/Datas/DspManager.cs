@@ -87,26 +87,26 @@ namespace WpfDspMan.Datas
         /// </summary>
         public int CurCh
         {
-            get => _curChannel[(int)Tab.Io];
-            set => _curChannel[(int)Tab.Io] = value;
+            get => _curChannel[Tab.Io];
+            set => _curChannel[Tab.Io] = value;
         }
 
         public int SelCh
         {
-            get => _selChannel[(int)Tab.Io];
-            set => _selChannel[(int)Tab.Io] = value;
+            get => _selChannel[Tab.Io];
+            set => _selChannel[Tab.Io] = value;
         }
 
         public int MskCh
         {
-            get => _mskChannel[(int)Tab.Io];
-            set => _mskChannel[(int)Tab.Io] = value;
+            get => _mskChannel[Tab.Io];
+            set => _mskChannel[Tab.Io] = value;
         }
 
         private uint LinkBits
         {
-            get => _linksMask[(int)Tab.Io];
-            set => _linksMask[(int)Tab.Io] = value;
+            get => _linksMask[Tab.Io];
+            set => _linksMask[Tab.Io] = value;
         }
 
         public ushort CurPage { get; set; }
@@ -703,22 +703,22 @@ namespace WpfDspMan.Datas
             if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
 
             // 数字增益
-            AmGainBase gain = Tab.l1_gain[(int)Tab.Io, ch];
+            AmGainBase gain = Tab.l1_gain[Tab.Io, ch];
             SetGain(ch, gain.Gain, gain.Mute != 0, gain.Phase != 0);
 
             // EQ
             for (int eq = 0; eq < InfoTab.MAX_EQ_FREQ; eq++)
             {
-                AmEqBase a = Tab.l2_peq[(int)Tab.Io, ch, eq];
+                AmEqBase a = Tab.l2_peq[Tab.Io, ch, eq];
                 SetEq(ch, eq, a.Fc, a.Gain, a.Q, a.Type, a.Bypass != 0);
             }
 
             // HPF
-            AmHpfBase f = Tab.l3_hpf[(int)Tab.Io, ch];
+            AmHpfBase f = Tab.l3_hpf[Tab.Io, ch];
             SetHpf(ch, (ushort)f.Fc, f.Type, f.Bypass != 0);
 
             // LPF
-            AmLpfBase l = Tab.l4_lpf[(int)Tab.Io, ch];
+            AmLpfBase l = Tab.l4_lpf[Tab.Io, ch];
             SetLpf(ch, (ushort)l.Fc, l.Type, l.Bypass != 0);
 
             // DLY
@@ -739,22 +739,22 @@ namespace WpfDspMan.Datas
             // EQ
             for (ushort eq = 0; eq < InfoTab.MAX_EQ_FREQ; eq++)
             {
-                Tab.l2_peq[(int)Tab.Io, ch, eq].Fc = (ushort)ArrayFreq[eq];
-                Tab.l2_peq[(int)Tab.Io, ch, eq].Gain = 0.0f;
-                Tab.l2_peq[(int)Tab.Io, ch, eq].Bypass = 0;
-                Tab.l2_peq[(int)Tab.Io, ch, eq].Q = 1.0f;
-                Tab.l2_peq[(int)Tab.Io, ch, eq].Type = 0;
+                Tab.l2_peq[Tab.Io, ch, eq].Fc = (ushort)ArrayFreq[eq];
+                Tab.l2_peq[Tab.Io, ch, eq].Gain = 0.0f;
+                Tab.l2_peq[Tab.Io, ch, eq].Bypass = 0;
+                Tab.l2_peq[Tab.Io, ch, eq].Q = 1.0f;
+                Tab.l2_peq[Tab.Io, ch, eq].Type = 0;
             }
 
             // HPF
-            Tab.l3_hpf[(int)Tab.Io, ch].Fc = 20;
-            Tab.l3_hpf[(int)Tab.Io, ch].Bypass = 0;
-            Tab.l3_hpf[(int)Tab.Io, ch].Type = 0;
+            Tab.l3_hpf[Tab.Io, ch].Fc = 20;
+            Tab.l3_hpf[Tab.Io, ch].Bypass = 0;
+            Tab.l3_hpf[Tab.Io, ch].Type = 0;
 
             // LPF
-            Tab.l4_lpf[(int)Tab.Io, ch].Fc = 20000;
-            Tab.l4_lpf[(int)Tab.Io, ch].Bypass = 0;
-            Tab.l4_lpf[(int)Tab.Io, ch].Type = 0;
+            Tab.l4_lpf[Tab.Io, ch].Fc = 20000;
+            Tab.l4_lpf[Tab.Io, ch].Bypass = 0;
+            Tab.l4_lpf[Tab.Io, ch].Type = 0;
 
             // DLY
             Tab.l6_delay[ch].Time = 0;
@@ -799,15 +799,15 @@ namespace WpfDspMan.Datas
             // unchanged.
             for (ushort eq = 0; eq < InfoTab.MAX_EQ_FREQ; eq++)
             {
-                AmEqBase em = Tab.l2_peq[(int)Tab.Io, ch, eq];
+                AmEqBase em = Tab.l2_peq[Tab.Io, ch, eq];
                 SetEq(ch, eq, em.Fc, em.Gain, em.Q, em.Type, em.Bypass != 0);
             }
 
-            AmHpfBase fm = Tab.l3_hpf[(int)Tab.Io, ch];
+            AmHpfBase fm = Tab.l3_hpf[Tab.Io, ch];
             // Fc is truncated to its low 16 bits, to fit the command's ushort field.
             SetHpf(ch, (ushort)(fm.Fc & 0xffff), fm.Type, fm.Bypass != 0);
 
-            AmLpfBase lm = Tab.l4_lpf[(int)Tab.Io, ch];
+            AmLpfBase lm = Tab.l4_lpf[Tab.Io, ch];
             SetLpf(ch, (ushort)(lm.Fc & 0xffff), lm.Type, lm.Bypass != 0);
 
             AmDlyBase dm = Tab.l6_delay[ch];
@@ -828,8 +828,8 @@ namespace WpfDspMan.Datas
                 return false;
 
             // 增益
-            ref AmGainBase ag = ref Tab.l1_gain[(int)Tab.Io, fromCh];
-            ref AmGainBase gd = ref Tab.l1_gain[(int)Tab.Io, toCh];
+            ref AmGainBase ag = ref Tab.l1_gain[Tab.Io, fromCh];
+            ref AmGainBase gd = ref Tab.l1_gain[Tab.Io, toCh];
             // Each field is compared before assignment. Checking after assignment would always see
             // them equal.
             if (gd.Gain != ag.Gain) ret = true;
@@ -842,8 +842,8 @@ namespace WpfDspMan.Datas
             for (int eq = 0; eq < InfoTab.MAX_EQ_FREQ; eq++)
             {
                 // EQ参数
-                ref AmEqBase bm = ref Tab.l2_peq[(int)Tab.Io, fromCh, eq];
-                ref AmEqBase bd = ref Tab.l2_peq[(int)Tab.Io, toCh, eq];
+                ref AmEqBase bm = ref Tab.l2_peq[Tab.Io, fromCh, eq];
+                ref AmEqBase bd = ref Tab.l2_peq[Tab.Io, toCh, eq];
                 if (bd.Fc != bm.Fc) ret = true;
                 if (bd.Gain != bm.Gain) ret = true;
                 if (bd.Bypass != bm.Bypass) ret = true;
@@ -857,8 +857,8 @@ namespace WpfDspMan.Datas
             }
 
             //HPF & LPF
-            ref AmHpfBase hm = ref Tab.l3_hpf[(int)Tab.Io, fromCh];
-            ref AmHpfBase hd = ref Tab.l3_hpf[(int)Tab.Io, toCh];
+            ref AmHpfBase hm = ref Tab.l3_hpf[Tab.Io, fromCh];
+            ref AmHpfBase hd = ref Tab.l3_hpf[Tab.Io, toCh];
             if (hd.Fc != hm.Fc) ret = true;
             if (hd.Type != hm.Type) ret = true;
             if (hd.Bypass != hm.Bypass) ret = true;
@@ -866,8 +866,8 @@ namespace WpfDspMan.Datas
             hd.Type = hm.Type;
             hd.Bypass = hm.Bypass;
 
-            ref AmLpfBase lm = ref Tab.l4_lpf[(int)Tab.Io, fromCh];
-            ref AmLpfBase ld = ref Tab.l4_lpf[(int)Tab.Io, toCh];
+            ref AmLpfBase lm = ref Tab.l4_lpf[Tab.Io, fromCh];
+            ref AmLpfBase ld = ref Tab.l4_lpf[Tab.Io, toCh];
             if (ld.Fc != lm.Fc) ret = true;
             if (ld.Type != lm.Type) ret = true;
             if (ld.Bypass != lm.Bypass) ret = true;
@@ -889,8 +889,8 @@ namespace WpfDspMan.Datas
                 return;
 
             // 增益
-            ref AmGainBase ag = ref Tab.l1_gain[(int)Tab.Io, fromCh];
-            ref AmGainBase gd = ref Tab.l1_gain[(int)Tab.Io, toCh];
+            ref AmGainBase ag = ref Tab.l1_gain[Tab.Io, fromCh];
+            ref AmGainBase gd = ref Tab.l1_gain[Tab.Io, toCh];
             if (gd.Gain != ag.Gain) ret = true;
             gd.Gain = ag.Gain;
             if (gd.Mute != ag.Mute) ret = true;
@@ -907,8 +907,8 @@ namespace WpfDspMan.Datas
             for (int eq = 0; eq < InfoTab.MAX_EQ_FREQ; eq++)
             {
                 // EQ参数
-                ref AmEqBase bm = ref Tab.l2_peq[(int)Tab.Io, fromCh, eq];
-                ref AmEqBase bd = ref Tab.l2_peq[(int)Tab.Io, toCh, eq];
+                ref AmEqBase bm = ref Tab.l2_peq[Tab.Io, fromCh, eq];
+                ref AmEqBase bd = ref Tab.l2_peq[Tab.Io, toCh, eq];
                 if (bd.Fc != bm.Fc) ret = true;
                 if (bd.Gain != bm.Gain) ret = true;
                 if (bd.Bypass != bm.Bypass) ret = true;
@@ -926,8 +926,8 @@ namespace WpfDspMan.Datas
             }
 
             //HPF
-            ref AmHpfBase hm = ref Tab.l3_hpf[(int)Tab.Io, fromCh];
-            ref AmHpfBase hd = ref Tab.l3_hpf[(int)Tab.Io, toCh];
+            ref AmHpfBase hm = ref Tab.l3_hpf[Tab.Io, fromCh];
+            ref AmHpfBase hd = ref Tab.l3_hpf[Tab.Io, toCh];
             if (hd.Fc != hm.Fc) ret = true;
             if (hd.Type != hm.Type) ret = true;
             if (hd.Bypass != hm.Bypass) ret = true;
@@ -940,8 +940,8 @@ namespace WpfDspMan.Datas
             ret = false;
 
             //LPF
-            ref AmLpfBase lm = ref Tab.l4_lpf[(int)Tab.Io, fromCh];
-            ref AmLpfBase ld = ref Tab.l4_lpf[(int)Tab.Io, toCh];
+            ref AmLpfBase lm = ref Tab.l4_lpf[Tab.Io, fromCh];
+            ref AmLpfBase ld = ref Tab.l4_lpf[Tab.Io, toCh];
             if (ld.Fc != lm.Fc) ret = true;
             if (ld.Type != lm.Type) ret = true;
             if (ld.Bypass != lm.Bypass) ret = true;
@@ -1397,10 +1397,10 @@ namespace WpfDspMan.Datas
             byte mu = mute == false ? (byte)0 : (byte)1;
             byte ph = phase == false ? (byte)0 : (byte)1;
 
-            Tab.l1_gain[(int)Tab.Io, ch].Gain = gain;
-            Tab.l1_gain[(int)Tab.Io, ch].Mute = mu;
-            Tab.l1_gain[(int)Tab.Io, ch].Phase = ph;
-            Tab.l1_gain[(int)Tab.Io, ch].CmdType = 0;
+            Tab.l1_gain[Tab.Io, ch].Gain = gain;
+            Tab.l1_gain[Tab.Io, ch].Mute = mu;
+            Tab.l1_gain[Tab.Io, ch].Phase = ph;
+            Tab.l1_gain[Tab.Io, ch].CmdType = 0;
 
             byte[] cmd = _cmd.CmdSetGain(Tab.Io, (ushort)(ch & 0xff), gain, mute, phase);
             byte[] cmdAll = FunIndex.FuncSetAudio(cmd);
@@ -1412,10 +1412,10 @@ namespace WpfDspMan.Datas
                 {
                     if (LinkGet(i))
                     {
-                        Tab.l1_gain[(int)Tab.Io, i].Gain = gain;
-                        Tab.l1_gain[(int)Tab.Io, i].Mute = mu;
-                        Tab.l1_gain[(int)Tab.Io, i].Phase = ph;
-                        Tab.l1_gain[(int)Tab.Io, i].CmdType = 0;
+                        Tab.l1_gain[Tab.Io, i].Gain = gain;
+                        Tab.l1_gain[Tab.Io, i].Mute = mu;
+                        Tab.l1_gain[Tab.Io, i].Phase = ph;
+                        Tab.l1_gain[Tab.Io, i].CmdType = 0;
                     }
                 }
 
@@ -1431,8 +1431,8 @@ namespace WpfDspMan.Datas
 
             // `CmdType` records which kind of command last changed this gain entry: 0 for gain, 1
             // for EQ bypass, 2 for EQ reset.
-            Tab.l1_gain[(int)Tab.Io, ch].CmdType = 1;
-            Tab.l1_gain[(int)Tab.Io, ch].EqByPass = bypass == false ? (byte)0 : (byte)1;
+            Tab.l1_gain[Tab.Io, ch].CmdType = 1;
+            Tab.l1_gain[Tab.Io, ch].EqByPass = bypass == false ? (byte)0 : (byte)1;
             byte[] cmd = _cmd.CmdSetEqBypass(Tab.Io, (ushort)(ch & 0xff), bypass);
             byte[] cmdAll = FunIndex.FuncSetAudio(cmd);
 
@@ -1443,8 +1443,8 @@ namespace WpfDspMan.Datas
                 {
                     if (LinkGet(i))
                     {
-                        Tab.l1_gain[(int)Tab.Io, i].CmdType = 1;
-                        Tab.l1_gain[(int)Tab.Io, i].EqByPass = bypass == false ? (byte)0 : (byte)1;
+                        Tab.l1_gain[Tab.Io, i].CmdType = 1;
+                        Tab.l1_gain[Tab.Io, i].EqByPass = bypass == false ? (byte)0 : (byte)1;
                     }
                 }
 
@@ -1458,7 +1458,7 @@ namespace WpfDspMan.Datas
             if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
 
             // EQ,HPF,LPF重置
-            Tab.l1_gain[(int)Tab.Io, ch].CmdType = 2;
+            Tab.l1_gain[Tab.Io, ch].CmdType = 2;
             byte[] cmd = _cmd.CmdSetEqReset(Tab.Io, (ushort)(ch & 0xff));
             byte[] cmdAll = FunIndex.FuncSetAudio(cmd);
 
@@ -1469,7 +1469,7 @@ namespace WpfDspMan.Datas
                 {
                     if (LinkGet(i))
                     {
-                        Tab.l1_gain[(int)Tab.Io, i].CmdType = 2;
+                        Tab.l1_gain[Tab.Io, i].CmdType = 2;
                     }
                 }
 
@@ -1490,11 +1490,11 @@ namespace WpfDspMan.Datas
         {
             if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte bp = bypass == false ? (byte)(0) : (byte)1;
-            Tab.l2_peq[(int)Tab.Io, ch, eq].Fc = fc;
-            Tab.l2_peq[(int)Tab.Io, ch, eq].Gain = gain;
-            Tab.l2_peq[(int)Tab.Io, ch, eq].Q = q;
-            Tab.l2_peq[(int)Tab.Io, ch, eq].Type = type;
-            Tab.l2_peq[(int)Tab.Io, ch, eq].Bypass = bp;
+            Tab.l2_peq[Tab.Io, ch, eq].Fc = fc;
+            Tab.l2_peq[Tab.Io, ch, eq].Gain = gain;
+            Tab.l2_peq[Tab.Io, ch, eq].Q = q;
+            Tab.l2_peq[Tab.Io, ch, eq].Type = type;
+            Tab.l2_peq[Tab.Io, ch, eq].Bypass = bp;
 
             byte[] cmd = _cmd.CmdSetEq(Tab.Io, (ushort)(ch & 0xff), (ushort)(eq & 0xff),
                             fc, gain, q, type, bp);
@@ -1507,11 +1507,11 @@ namespace WpfDspMan.Datas
                 {
                     if (LinkGet(i))
                     {
-                        Tab.l2_peq[(int)Tab.Io, i, eq].Fc = fc;
-                        Tab.l2_peq[(int)Tab.Io, i, eq].Gain = gain;
-                        Tab.l2_peq[(int)Tab.Io, i, eq].Q = q;
-                        Tab.l2_peq[(int)Tab.Io, i, eq].Type = type;
-                        Tab.l2_peq[(int)Tab.Io, i, eq].Bypass = bp;
+                        Tab.l2_peq[Tab.Io, i, eq].Fc = fc;
+                        Tab.l2_peq[Tab.Io, i, eq].Gain = gain;
+                        Tab.l2_peq[Tab.Io, i, eq].Q = q;
+                        Tab.l2_peq[Tab.Io, i, eq].Type = type;
+                        Tab.l2_peq[Tab.Io, i, eq].Bypass = bp;
                     }
                 }
 
@@ -1552,9 +1552,9 @@ namespace WpfDspMan.Datas
         {
             if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte bp = bypass == false ? (byte)(0) : (byte)1;
-            Tab.l3_hpf[(int)Tab.Io, ch].Fc = fc;
-            Tab.l3_hpf[(int)Tab.Io, ch].Type = type;
-            Tab.l3_hpf[(int)Tab.Io, ch].Bypass = bp;
+            Tab.l3_hpf[Tab.Io, ch].Fc = fc;
+            Tab.l3_hpf[Tab.Io, ch].Type = type;
+            Tab.l3_hpf[Tab.Io, ch].Bypass = bp;
             byte[] cmd = _cmd.CmdSetHpf(Tab.Io, (ushort)(ch & 0xff), fc, type, bp);
             byte[] cmdAll = FunIndex.FuncSetAudio(cmd);
             
@@ -1565,9 +1565,9 @@ namespace WpfDspMan.Datas
                 {
                     if (LinkGet(i))
                     {
-                        Tab.l3_hpf[(int)Tab.Io, i].Fc = fc;
-                        Tab.l3_hpf[(int)Tab.Io, i].Type = type;
-                        Tab.l3_hpf[(int)Tab.Io, i].Bypass = bp;
+                        Tab.l3_hpf[Tab.Io, i].Fc = fc;
+                        Tab.l3_hpf[Tab.Io, i].Type = type;
+                        Tab.l3_hpf[Tab.Io, i].Bypass = bp;
                     }
                 }
 
@@ -1581,9 +1581,9 @@ namespace WpfDspMan.Datas
         {
             if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte bp = bypass == false ? (byte)(0) : (byte)1;
-            Tab.l3_hpf[(int)Tab.Io, ch].Fc = fc;
-            Tab.l3_hpf[(int)Tab.Io, ch].Type = type;
-            Tab.l3_hpf[(int)Tab.Io, ch].Bypass = bp;
+            Tab.l3_hpf[Tab.Io, ch].Fc = fc;
+            Tab.l3_hpf[Tab.Io, ch].Type = type;
+            Tab.l3_hpf[Tab.Io, ch].Bypass = bp;
         }
 
         public void GetHpf(int ch)
@@ -1597,9 +1597,9 @@ namespace WpfDspMan.Datas
         {
             if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte bp = bypass == false ? (byte)(0) : (byte)1;
-            Tab.l4_lpf[(int)Tab.Io, ch].Fc = fc;
-            Tab.l4_lpf[(int)Tab.Io, ch].Type = type;
-            Tab.l4_lpf[(int)Tab.Io, ch].Bypass = bp;
+            Tab.l4_lpf[Tab.Io, ch].Fc = fc;
+            Tab.l4_lpf[Tab.Io, ch].Type = type;
+            Tab.l4_lpf[Tab.Io, ch].Bypass = bp;
 
             byte[] cmd = _cmd.CmdSetLpf(Tab.Io, (ushort)(ch & 0xff), fc, type, bp);
             byte[] cmdAll = FunIndex.FuncSetAudio(cmd);
@@ -1611,9 +1611,9 @@ namespace WpfDspMan.Datas
                 {
                     if (LinkGet(i))
                     {
-                        Tab.l4_lpf[(int)Tab.Io, i].Fc = fc;
-                        Tab.l4_lpf[(int)Tab.Io, i].Type = type;
-                        Tab.l4_lpf[(int)Tab.Io, i].Bypass = bp;
+                        Tab.l4_lpf[Tab.Io, i].Fc = fc;
+                        Tab.l4_lpf[Tab.Io, i].Type = type;
+                        Tab.l4_lpf[Tab.Io, i].Bypass = bp;
                     }
                 }
 
@@ -1627,9 +1627,9 @@ namespace WpfDspMan.Datas
         {
             if (ch < 0 || ch >= InfoTab.MAX_CHANNEL) return;
             byte bp = bypass == false ? (byte)(0) : (byte)1;
-            Tab.l4_lpf[(int)Tab.Io, ch].Fc = fc;
-            Tab.l4_lpf[(int)Tab.Io, ch].Type = type;
-            Tab.l4_lpf[(int)Tab.Io, ch].Bypass = bp;
+            Tab.l4_lpf[Tab.Io, ch].Fc = fc;
+            Tab.l4_lpf[Tab.Io, ch].Type = type;
+            Tab.l4_lpf[Tab.Io, ch].Bypass = bp;
         }
 
         public void GetLpf(int ch)

@@ -132,13 +132,13 @@ namespace WpfDspMan.Dialogs {
 
       // The row comes from tab.Io and the column from ch. ch must lie within the table's second
       // dimension or the lookup throws.
-      HpfFreq = tab.l3_hpf[(int)tab.Io,ch].Fc;
-      LpfFreq = tab.l4_lpf[(int)tab.Io,ch].Fc;
+      HpfFreq = tab.l3_hpf[tab.Io,ch].Fc;
+      LpfFreq = tab.l4_lpf[tab.Io,ch].Fc;
 
-      int hpf_type   = tab.l3_hpf [(int)tab.Io,ch].Type;
-      int lpf_type   = tab.l4_lpf [(int)tab.Io,ch].Type;
-      int hpf_bypass = tab.l3_hpf [(int)tab.Io,ch].Bypass;
-      int lpf_bypass = tab.l4_lpf [(int)tab.Io,ch].Bypass;
+      int hpf_type   = tab.l3_hpf [tab.Io,ch].Type;
+      int lpf_type   = tab.l4_lpf [tab.Io,ch].Type;
+      int hpf_bypass = tab.l3_hpf [tab.Io,ch].Bypass;
+      int lpf_bypass = tab.l4_lpf [tab.Io,ch].Bypass;
 
       // hilo is true for the high-pass filter and false for the low-pass one. Any nonzero Bypass
       // field counts as bypassed.

@@ -360,7 +360,7 @@ namespace WpfDspMan.Views
             _ioMode = info.Io;
             // Gain, mute and phase are read from the row for the current Io mode, so the same
             // index shows different values for input and output.
-            var val = info.l1_gain[(int)info.Io, index];
+            var val = info.l1_gain[info.Io, index];
             Gain = val.Gain;
             Mute = val.Mute != 0;
             Phase = val.Phase != 0;
@@ -368,7 +368,7 @@ namespace WpfDspMan.Views
             Site = (ESite)iom.Site;
             Side = (ESide)iom.Side;
             Speaker = (ESpeaker)iom.Speaker;
-            SubTitle = iom.GetMakeName((uint)info.Io);
+            SubTitle = iom.GetMakeName(info.Io);
             IsEnable = enable;
             UpdateSpeakerMenu(info, index);
             UpdateAll();

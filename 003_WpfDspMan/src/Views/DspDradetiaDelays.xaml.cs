@@ -86,10 +86,10 @@ namespace WpfDspMan.Views
             LowFreq = tab.lx9_low_enhance.Fc;
             LowEnhance = tab.lx9_low_enhance.Gain;
 
-            var type_hp = tab.l3_hpf[(int)tab.Io, ch].Type;
-            var type_lp = tab.l4_lpf[(int)tab.Io, ch].Type;
-            var bypass_hp = tab.l3_hpf[(int)tab.Io, ch].Bypass;
-            var bypass_lp = tab.l4_lpf[(int)tab.Io, ch].Bypass;
+            var type_hp = tab.l3_hpf[tab.Io, ch].Type;
+            var type_lp = tab.l4_lpf[tab.Io, ch].Type;
+            var bypass_hp = tab.l3_hpf[tab.Io, ch].Bypass;
+            var bypass_lp = tab.l4_lpf[tab.Io, ch].Bypass;
 
             LoadHiLoType(type_hp, true, bypass_hp != 0);
             LoadHiLoType(type_lp, false, bypass_lp != 0);
@@ -256,7 +256,7 @@ namespace WpfDspMan.Views
             // The type is read back from the manager's current channel after ActionLoadHp has run,
             // not from the ch passed to LoadConfig.
             var _man = App.GetManager();
-            var type = _man.Tab.l3_hpf[(int)_man.Tab.Io, _man.CurCh].Type;
+            var type = _man.Tab.l3_hpf[_man.Tab.Io, _man.CurCh].Type;
             UpdateHiLoType(type, true);
         }
 
@@ -270,7 +270,7 @@ namespace WpfDspMan.Views
             ActionLoadLp();
 
             var _man = App.GetManager();
-            var type = _man.Tab.l4_lpf[(int)_man.Tab.Io, _man.CurCh].Type;
+            var type = _man.Tab.l4_lpf[_man.Tab.Io, _man.CurCh].Type;
             UpdateHiLoType(type, false);
         }
         #endregion

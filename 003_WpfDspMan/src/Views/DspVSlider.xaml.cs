@@ -182,7 +182,7 @@ namespace WpfDspMan.Views
             // Bands past the table's limit are still loaded and shown, but disabled so the user
             // cannot edit them.
             SetEnable(index < tab.GetEqsMax());
-            var eq = tab.l2_peq[(int)tab.Io, ch, index];
+            var eq = tab.l2_peq[tab.Io, ch, index];
             Karaoke = false;
             // NotChange is raised before any property is set so that the changes below (Gain
             // moving the bound slider, Bypass ticking the check box) do not raise OnEqChange; it

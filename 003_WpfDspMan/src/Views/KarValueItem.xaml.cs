@@ -139,7 +139,7 @@ namespace WpfDspMan.Views
 
             // The gain is read from the row for the table's current Io. It is truncated to a whole
             // number, e.g. 5.8 becomes 5.
-            AmGainBase pGa = tab.l1_gain[(int)tab.Io, index];
+            AmGainBase pGa = tab.l1_gain[tab.Io, index];
             Value = (int)pGa.Gain;
             IsEnable = enable;
             UpdateAll();

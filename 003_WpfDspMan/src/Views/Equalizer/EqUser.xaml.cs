@@ -629,7 +629,7 @@ namespace WpfDspMan.Views.Equalizer
                 _savedH = 1;
             }
 
-            _allByPass  = tab.l1_gain[(int)tab.Io, ch].EqByPass != 0;
+            _allByPass  = tab.l1_gain[tab.Io, ch].EqByPass != 0;
 
             // Resets the bands before copying, so bands at or above ShowEqNum stay flat and have
             // no effect on the curve.
@@ -639,11 +639,11 @@ namespace WpfDspMan.Views.Equalizer
             {
                 for (int i = 0; i < ShowEqNum && i < _peq.Length; i++)
                 {
-                    _peq[i].Fc     = tab.l2_peq[(int)tab.Io, ch, i].Fc;
-                    _peq[i].Gain   = tab.l2_peq[(int)tab.Io, ch, i].Gain;
-                    _peq[i].Type   = tab.l2_peq[(int)tab.Io, ch, i].Type;
-                    _peq[i].Q      = tab.l2_peq[(int)tab.Io, ch, i].Q;
-                    _peq[i].Bypass = tab.l2_peq[(int)tab.Io, ch, i].Bypass;
+                    _peq[i].Fc     = tab.l2_peq[tab.Io, ch, i].Fc;
+                    _peq[i].Gain   = tab.l2_peq[tab.Io, ch, i].Gain;
+                    _peq[i].Type   = tab.l2_peq[tab.Io, ch, i].Type;
+                    _peq[i].Q      = tab.l2_peq[tab.Io, ch, i].Q;
+                    _peq[i].Bypass = tab.l2_peq[tab.Io, ch, i].Bypass;
                 }
             }
 
@@ -653,11 +653,11 @@ namespace WpfDspMan.Views.Equalizer
                 if (_phl.Length > 1)
                 {
                     int i = 0;
-                    _phl[i].Fc     = tab.l3_hpf[(int)tab.Io, ch].Fc;
+                    _phl[i].Fc     = tab.l3_hpf[tab.Io, ch].Fc;
                     _phl[i].Type   = 0;
-                    _phl[i].Bypass = tab.l3_hpf[(int)tab.Io, ch].Bypass;
-                    _phl[i].Slope  = tab.l3_hpf[(int)tab.Io, ch].Type;
-                    _phl[i].Bypass = tab.l3_hpf[(int)tab.Io, ch].Bypass;
+                    _phl[i].Bypass = tab.l3_hpf[tab.Io, ch].Bypass;
+                    _phl[i].Slope  = tab.l3_hpf[tab.Io, ch].Type;
+                    _phl[i].Bypass = tab.l3_hpf[tab.Io, ch].Bypass;
                     // With the high/low-pass hidden, the filters are forced off so the curve does
                     // not include a filter the user cannot see or move.
                     if (!ShowHiLow)
@@ -666,11 +666,11 @@ namespace WpfDspMan.Views.Equalizer
                     }
 
                     i = 1;
-                    _phl[i].Fc     = tab.l4_lpf[(int)tab.Io, ch].Fc;
+                    _phl[i].Fc     = tab.l4_lpf[tab.Io, ch].Fc;
                     _phl[i].Type   = 1;
-                    _phl[i].Bypass = tab.l4_lpf[(int)tab.Io, ch].Bypass;
-                    _phl[i].Slope  = tab.l4_lpf[(int)tab.Io, ch].Type;
-                    _phl[i].Bypass = tab.l4_lpf[(int)tab.Io, ch].Bypass;
+                    _phl[i].Bypass = tab.l4_lpf[tab.Io, ch].Bypass;
+                    _phl[i].Slope  = tab.l4_lpf[tab.Io, ch].Type;
+                    _phl[i].Bypass = tab.l4_lpf[tab.Io, ch].Bypass;
                     if (!ShowHiLow)
                     {
                         _phl[i].Bypass = 1;
@@ -680,12 +680,12 @@ namespace WpfDspMan.Views.Equalizer
 
             WpfDspMan.Types.AmOutputModeBase outMk = tab.lx3_out_mode[ch];
 
-            SubTitle = "CH" + (ch + 1).ToString() + " - " + outMk.GetMakeName((uint)tab.Io);
+            SubTitle = "CH" + (ch + 1).ToString() + " - " + outMk.GetMakeName(tab.Io);
             if (msk >= 0 && msk < tab.lx3_out_mode.Length)
             {
                 outMk = tab.lx3_out_mode[msk];
 
-                SubMask = "CH" + (msk + 1).ToString() + " - " + outMk.GetMakeName((uint)tab.Io);
+                SubMask = "CH" + (msk + 1).ToString() + " - " + outMk.GetMakeName(tab.Io);
             }
             else
             {
