@@ -240,8 +240,6 @@ namespace WpfDspMan
 
             UpdateTitlebar();
 
-            var io = tab.Io;
-
             BarDspTopbar.LoadConfig(tab, ch, msk);      // 顶部栏
             BarDspChannels.LoadConfig(tab, ch, msk);    // 通道栏
             BarDspEqualizer.LoadConfig(tab, ch, msk);   // EQ LP HP 参数栏

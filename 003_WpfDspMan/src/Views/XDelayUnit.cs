@@ -79,7 +79,6 @@ namespace WpfDspMan.Views
 			Brush bk = Brushes.Gray;
 			Brush markedBrush = Brushes.YellowGreen;
 			Brush brush = new SolidColorBrush(Color.FromArgb(0x7f, 0x80, 0xc0, 0x80)); // semi-transparent
-			Brush brush1 = new SolidColorBrush(System.Windows.Media.Colors.DarkBlue);
 			Pen pen = new Pen(Brushes.Gray, 1.0);
 			Pen pen2 = new Pen(Brushes.LightGray, 1.0);
 			System.Windows.Point p = new System.Windows.Point(X, Y);

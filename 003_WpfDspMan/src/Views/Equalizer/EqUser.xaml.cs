@@ -1047,7 +1047,6 @@ namespace WpfDspMan.Views.Equalizer
             base.OnKeyUp(e);
 
             Peq[] peq = _peq;
-            Phl[] phl = _phl;
 
             if (e.Key == Key.Up)
             {

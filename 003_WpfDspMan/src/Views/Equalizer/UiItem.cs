@@ -132,7 +132,6 @@ namespace WpfDspMan.Views.Equalizer
             double thickness = 1;
             var rr = R;
             var br = new SolidColorBrush(Fco);
-            var mskBr = new SolidColorBrush(Bco);
             var glBr = new LinearGradientBrush(bco, sco, 90);
             var glBr2 = new LinearGradientBrush(sco, bco, 90);
 
