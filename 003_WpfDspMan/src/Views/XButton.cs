@@ -252,7 +252,7 @@ namespace WpfDspMan.Views
         {
             // This lets a style keyed on the XButton type apply as its default style instead of
             // the Button style.
-            DefaultStyleKeyProperty.OverrideMetadata(typeof(XButton), new FrameworkPropertyMetadata(typeof(XButton))); ;
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(XButton), new FrameworkPropertyMetadata(typeof(XButton)));
         }
 
         public XButton()

@@ -396,7 +396,7 @@ namespace WpfDspMan.Views
         {
             // Inverse of ViewToValue without clamping, so a value outside the range maps outside
             // 0..xyMax.
-            return (val - Minimum) * (xyMax - 0) / (Maximum - Minimum) + 0; ;
+            return (val - Minimum) * (xyMax - 0) / (Maximum - Minimum) + 0;
         }
 
         //内部微调
