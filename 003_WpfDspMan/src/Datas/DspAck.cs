@@ -5,8 +5,6 @@ using CommLib.comm;
 
 using PortLib;
 
-using WpfDspMan.Func;
-
 namespace WpfDspMan.Datas
 {
     public class DspAck
@@ -96,7 +94,7 @@ namespace WpfDspMan.Datas
                 index = _dp.FromArray(array, index);
                 _retryTime = DateTimeHelper.CurrentNowTimeMillis();
 
-                if (_dp.FunIndex == (int) IEnums.F_RFID)
+                if (_dp.FunIndex == FunIndex.PL_FUN_LOAD_PACKAGE)
                 {
                     // For this function, the reply drives requests for the next missing part, sent
                     // zero-based as cur - 1.
@@ -113,7 +111,7 @@ namespace WpfDspMan.Datas
                         }
                     }
                 }
-                else if (_dp.FunIndex == (int)IEnums.F_NAME_GET)
+                else if (_dp.FunIndex == FunIndex.PL_FUN_AM_SYNC)
                 {
                     if (_dp.GetCur() != 0 || _dp.GetTot() != 0)
                     {
@@ -130,7 +128,7 @@ namespace WpfDspMan.Datas
                         }
                     }
                 }
-                else if (_dp.FunIndex==(int)IEnums.F_PRESET_DATA_GET)
+                else if (_dp.FunIndex == FunIndex.PL_FUN_UPGRADE_PACKAGE)
                 {
                     if (_dp.GetTot() > 0)
                     {
