@@ -1270,7 +1270,7 @@ namespace WpfDspMan
                     styleXaml.Source = new Uri("Resources\\Style\\Style_Black.xaml", UriKind.Relative);
                     break;
                 case "W":
-                    styleXaml.Source = new Uri("Resources\\Style\\Style_Wite.xaml", UriKind.Relative);
+                    styleXaml.Source = new Uri("Resources\\Style\\Style_White.xaml", UriKind.Relative);
                     break;
                 case "G":               
                     styleXaml.Source = new Uri("Resources\\Style\\Style_User.xaml", UriKind.Relative);
