@@ -296,42 +296,13 @@ namespace WpfDspMan.Datas
             }
         }
 
+        /// <summary>
+        /// The device's product id sets the table's layout, decoded and range-checked by
+        /// `InfoTab.SetProductId`.
+        /// </summary>
         public void SetProductId(uint pid)
         {
-            // The product id packs the device layout into four bytes. b3 is the input channel
-            // count, b2 the output channel count, b1 the input EQ band count and b0 the output EQ
-            // band count. The top bits of b3, b1 and b0 are flags.
-            byte b3 = (byte)((pid >> 24) & 0xff);
-            byte b2 = (byte)((pid >> 16) & 0xff);
-            byte b1 = (byte)((pid >> 8) & 0xff);
-            byte b0 = (byte)(pid & 0xff);
-            bool iEq = (b1 & (0x01 << 7)) == (0x01 << 7);
-            bool oEq = (b0 & (0x01 << 7)) == (0x01 << 7);
-            bool op = (b3 & (0x01 << 7)) == (0x01 << 7);
-            // The flag bits are removed before range checks. For example, 0x88081F9F gives 8
-            // inputs with karaoke, 8 outputs, 31 input bands with no input flag, and 31 output
-            // bands with the output flag set.
-            b1 &= 0x7f;
-            b0 &= 0x7f;
-            b3 &= 0x7f;
-
-            // If any field is out of range, the whole id is ignored and `Tab` is left untouched.
-            // No partial update happens.
-            if (b3 > InfoTab.MAX_CHANNEL)
-                return;
-            if (b1 > 32)
-                return;
-            if (b2 > InfoTab.MAX_CHANNEL)
-                return;
-            if (b0 > 32)
-                return;
-            Tab.InCh = b3;
-            Tab.OutCh = b2;
-            Tab.InEq = b1;
-            Tab.OutEq = b0;
-            Tab.InHl = iEq;
-            Tab.OutHl = oEq;
-            Tab.HasKaraoke = op;
+            Tab.SetProductId(pid);
         }
 
         public void SetInfo(InfoTab inf)
